@@ -1,0 +1,12 @@
+namespace ELBERO.JALBELIO.Models
+{
+    /// <summary>
+    /// NotSet is zero, so default values stay distinct from Social.
+    /// </summary>
+    public enum eNewsFeedCategory
+    {
+        NotSet = 0,
+        Social = 1,
+        Artcile = 2,
+    }
+}

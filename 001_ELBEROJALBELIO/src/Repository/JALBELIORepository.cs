@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using ELBERO.JALBELIO.Interfaces;
+using ELBERO.JALBELIO.Models;
+using Newtonsoft.Json;
+
+namespace ELBERO.JALBELIO.Repository
+{
+    public class JALBELIORepository: RepositoryBase, INYFWRepository
+    {
+        #region Applications
+
+        /// <summary>
+        /// Sends the device details as a JSON body and returns the server's string result.
+        /// </summary>
+        public async Task<RequestResult<string>> RegisterAsync(DeviceInfo deviceInfo)
+        {
+            var url = "/api/register/";
+            var postBody = JsonConvert.SerializeObject(deviceInfo);
+            // No device key is passed here, unlike every other call in this class, so registration
+            // is the one request made without one.
+            var result = await CheckPostAndParseDataAsync<string>(null, url, postBody);
+            return result;
+        }
+
+        /// <summary>
+        /// Sends the device key and app version on a GET; the server's reply comes back as a
+        /// BaseResponse.
+        /// </summary>
+        public async Task<RequestResult<BaseResponse>> ConnectWithBaseAsync(string deviceKey, string appVersion)
+        {
+            var url = $"/api/connectwithbase/?app_version={appVersion}";
+            var result = await CheckGetAndParseDataAsync<BaseResponse>(deviceKey, url);
+            return result;
+        }
+
+        public async Task<RequestResult<BooleanResult>> UpdateNotificationTokenAsync(string deviceKey, string notificationToken)
+        {
+            var url = $"/api/updatenotificationtoken/?notification_token={notificationToken}";
+            var result = await CheckPostAndParseDataAsync<BooleanResult>(deviceKey, url, url);
+            return result;
+        }
+        /// <summary>
+        /// The whole list is serialized into one request body, so all views are sent in a single
+        /// POST.
+        /// </summary>
+        public async Task<RequestResult<VoidResult>> LogViewsAsync(string deviceKey, List<ViewLogEx> views)
+        {
+            var url = $"/api/logviewsex/";
+            var postBody = JsonConvert.SerializeObject(views);
+            var result = await CheckPostAndParseDataAsync<VoidResult>(deviceKey, url, postBody);
+            return result;
+        }
+
+        public async Task<RequestResult<List<VenueDetail>>> GetVenuesAsync(string deviceKey)
+        {
+            var url = $"/api/venues/?";
+            var result = await CheckGetAndParseDataAsync<List<VenueDetail>>(deviceKey, url);
+            return result;
+        }
+
+        /// <summary>
+        /// Fetches the schedule for the day of the pivot.
+        /// </summary>
+        public async Task<RequestResult<List<EventItem>>> GetScheduleAsync(string deviceKey, DateTime pivot)
+        {
+            // The pivot is sent as a date only, so its time of day is dropped: a pivot of 18:30 on
+            // some day asks for that calendar day.
+            var url = $"/api/schedule/?pivot={pivot:yyyy-MM-dd}";
+            var result = await CheckGetAndParseDataAsync<List<EventItem>>(deviceKey, url);
+            return result;
+        }
+
+        /// <summary>
+        /// Paging values are passed through as given; this method applies no range rules to pageIdx
+        /// or pageSize.
+        /// </summary>
+        public async Task<RequestResult<List<SocialPostItem>>> GetSocialPostsAsync(string deviceKey, int pageIdx, int pageSize)
+        {
+            var url = $"/api/socialposts/?page_idx={pageIdx}&page_size={pageSize}";
+            var result = await CheckGetAndParseDataAsync<List<SocialPostItem>>(deviceKey, url);
+            return result;
+        }
+
+        /// <summary>
+        /// The code values in the by-code lookups are placed into the query string as given.
+        /// </summary>
+        public async Task<RequestResult<ArticleItemDetail>> GetArticleByCodeAsync(string deviceKey, string articleCode)
+        {
+            var url = $"/api/articlebycode/?code={articleCode}";
+            var result = await CheckGetAndParseDataAsync<ArticleItemDetail>(deviceKey, url);
+            return result;
+        }
+
+        public async Task<RequestResult<List<NewsFeed>>> GetNewsFeedAsync(string deviceKey, int pageIdx, int pageSize)
+        {
+            var url = $"/api/newsfeeds/?page_idx={pageIdx}&page_size={pageSize}";
+            var result = await CheckGetAndParseDataAsync<List<NewsFeed>>(deviceKey, url);
+            return result;
+        }
+
+        /// <summary>
+        /// This overload uses the newsfeedsv2 endpoint, while the three-argument overload uses
+        /// newsfeeds, so the overloads can return different feeds.
+        /// </summary>
+        public async Task<RequestResult<List<NewsFeed>>> GetNewsFeedAsync(string deviceKey, int pageIdx, int pageSize, bool isSocial)
+        {
+            // A bool interpolates through ToString, so is_social is sent as "True" or "False" with
+            // a capital first letter, not lowercase JSON.
+            var url = $"/api/newsfeedsv2/?page_idx={pageIdx}&page_size={pageSize}&is_social={isSocial}";
+            var result = await CheckGetAndParseDataAsync<List<NewsFeed>>(deviceKey, url);
+            return result;
+        }
+
+        public async Task<RequestResult<NewsFeedItemDetail>> GetNewsFeedByCodeAsync(string deviceKey, string code)
+        {
+            var url = $"/api/newsfeedbycode/?code={code}";
+            var result = await CheckGetAndParseDataAsync<NewsFeedItemDetail>(deviceKey, url);
+            return result;
+        }
+
+        public async Task<RequestResult<List<ArticleItem>>> GetArticlesAsync(string deviceKey, int pageIdx, int pageSize)
+        {
+            var url = $"/api/articles/?page_idx={pageIdx}&page_size={pageSize}";
+            var result = await CheckGetAndParseDataAsync<List<ArticleItem>>(deviceKey, url);
+            return result;
+        }
+
+        /// <summary>
+        /// Same paging query as GetArticlesAsync, but uses the articlesv2 endpoint and parses
+        /// ArticleItemEx items.
+        /// </summary>
+        public async Task<RequestResult<List<ArticleItemEx>>> GetArticlesV2Async(string deviceKey, int pageIdx, int pageSize)
+        {
+            var url = $"/api/articlesv2/?page_idx={pageIdx}&page_size={pageSize}";
+            var result = await CheckGetAndParseDataAsync<List<ArticleItemEx>>(deviceKey, url);
+            return result;
+        }
+
+        public async Task<RequestResult<VideosData>> GetVideosAsync(string deviceKey)
+        {
+            var url = $"/api/videos/?";
+            var result = await CheckGetAndParseDataAsync<VideosData>(deviceKey, url);
+            return result;
+        }
+
+        public async Task<RequestResult<VideoGalleryVideoItem>> GetVideoByCodeAsync(string deviceKey, string videoCode)
+        {
+            var url = $"/api/videobycode/?code={videoCode}";
+            var result = await CheckGetAndParseDataAsync<VideoGalleryVideoItem>(deviceKey, url);
+            return result;
+        }
+
+        public async Task<RequestResult<List<PhotoGalleryDetail>>> GetPhotoGalleriesAsync(string deviceKey)
+        {
+            var url = $"/api/photogalleries/?";
+            var result = await CheckGetAndParseDataAsync<List<PhotoGalleryDetail>>(deviceKey, url);
+            return result;
+        }
+
+        public async Task<RequestResult<PhotoGalleryItemDetail>> GetPhotoByCodeAsync(string deviceKey, string photoCode)
+        {
+            var url = $"/api/photobycode/?code={photoCode}";
+            var result = await CheckGetAndParseDataAsync<PhotoGalleryItemDetail>(deviceKey, url);
+            return result;
+        }
+
+        public async Task<RequestResult<PhotoGalleryDetail>> GetGalleryByCodeAsync(string deviceKey, string galleryCode)
+        {
+            var url = $"/api/photogallerybycode/?code={galleryCode}";
+            var result = await CheckGetAndParseDataAsync<PhotoGalleryDetail>(deviceKey, url);
+            return result;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,96 @@
+using FFImageLoading.Forms;
+using ELBERO.JALBELIO.Controls;
+using Xamarin.Forms;
+
+namespace ELBERO.JALBELIO.Views.JALBELIO {
+    public partial class NewsFeedPage : BaseContentPage {
+
+        /// <summary>
+        /// Builds the page in code; bindings resolve against the page's BindingContext.
+        /// </summary>
+        private void InitializeComponent() {
+            BackgroundColor = Color.White;
+
+            var refreshItem = new ToolbarItem {
+                Name = "Refresh",
+                Order = ToolbarItemOrder.Primary,
+                Icon = "refresh_black.png",
+                Priority = 0
+            };
+            refreshItem.SetBinding(MenuItem.CommandProperty, "RefreshPageCommand");
+            ToolbarItems.Add(refreshItem);
+
+            var stackLayout = new StackLayout { Spacing = 0 };
+
+            var sheaderbar = new StackLayout();
+            sheaderbar.SetBinding(VisualElement.IsVisibleProperty, "IsHeaderVisible");
+
+            var sheaderdline = new BoxView {
+                BackgroundColor = Color.Black,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                WidthRequest = 1.0,
+                HeightRequest = 1.0
+            };
+            sheaderbar.Children.Add(sheaderdline);
+
+            var sheaderwrapper = new StackLayout {
+                BackgroundColor = Color.White,
+                Padding = new Thickness(0d, 15d)
+            };
+            var sheader = new Label {
+                Text = "JALBELIO: THE SHOWS",
+                Style = (Style)Application.Current.Resources["LabelHeader"],
+                TextColor = Color.Black,
+                HorizontalOptions = LayoutOptions.Center,
+                VerticalOptions = LayoutOptions.Center
+            };
+            sheaderwrapper.Children.Add(sheader);
+            sheaderbar.Children.Add(sheaderwrapper);
+
+            var sfooterdline = new BoxView {
+                BackgroundColor = Color.Black,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                WidthRequest = 1.0,
+                HeightRequest = 1.0
+            };
+            sheaderbar.Children.Add(sfooterdline);
+            stackLayout.Children.Add(sheaderbar);
+
+            var sbottombaritem = new StackLayout { VerticalOptions = LayoutOptions.Start };
+            sbottombaritem.SetBinding(VisualElement.IsVisibleProperty, "IsBusy");
+            sbottombaritem.Padding = new Thickness(0d, 5d, 0d, 0d);
+
+            Loader = new WebView {
+                Opacity = 1.0,
+                HeightRequest = 30.0,
+                IsEnabled = false
+            };
+            sbottombaritem.Children.Add(Loader);
+            stackLayout.Children.Add(sbottombaritem);
+
+            NewsFeedListView = new InfiniteListView();
+            NewsFeedListView.SetBinding(VisualElement.IsVisibleProperty, "IsNotBusyAndConnected");
+            NewsFeedListView.SetDynamicResource(ListView.SeparatorColorProperty, "MainWrapperBackgroundColor");
+            NewsFeedListView.SeparatorVisibility = SeparatorVisibility.Default;
+            NewsFeedListView.SetBinding(ListView.ItemsSourceProperty, "NewsFeedList");
+            NewsFeedListView.ItemSelected += OnItemSelected;
+            NewsFeedListView.HasUnevenRows = true;
+            NewsFeedListView.BackgroundColor = Color.LightGray;
+            NewsFeedListView.SetBinding(InfiniteListView.HasMoreItemsProperty, "HasMoreItems");
+            NewsFeedListView.SetBinding(InfiniteListView.LoadMoreCommandProperty, "LoadDetailsCommand");
+            NewsFeedListView.ItemTemplate = new DataTemplate(() => {
+                var newsImage = new CachedImage();
+                newsImage.SetBinding(CachedImage.SourceProperty, "NewsImage");
+                return new ViewCell { View = newsImage };
+            });
+            stackLayout.Children.Add(NewsFeedListView);
+
+            var loadMoreIndicator = new ActivityIndicator { Color = Color.Black };
+            loadMoreIndicator.SetBinding(ActivityIndicator.IsRunningProperty, "IsLoadMore");
+            loadMoreIndicator.SetBinding(VisualElement.IsVisibleProperty, "IsLoadMoreVisible");
+            stackLayout.Children.Add(loadMoreIndicator);
+
+            Content = stackLayout;
+        }
+    }
+}

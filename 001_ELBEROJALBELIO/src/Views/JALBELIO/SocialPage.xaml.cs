@@ -1,0 +1,60 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ELBERO.JALBELIO.Extensions;
+using ELBERO.JALBELIO.Services;
+using ELBERO.JALBELIO.ViewModels;
+using ELBERO.JALBELIO.Models;
+using Plugin.Share;
+using ELBERO.JALBELIO.Common;
+using ELBERO.JALBELIO.Helpers;
+
+namespace ELBERO.JALBELIO.Views.JALBELIO
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SocialPage : BaseContentPage
+    {
+        MessageServices messageServices;
+        JALBELIOServices jalbelioServices;
+
+        public SocialPage()
+        {
+
+            InitializeComponent();
+            Title = "SOCIAL";
+            messageServices = new MessageServices();
+            jalbelioServices = new JALBELIOServices();
+            // The view model is created here, before subscribing, because the connectivity handler
+            // captures this instance once; a later BindingContext swap would leave the handler
+            // clearing the old list.
+            BindingContext = new NewSocialVM(Navigation);
+            SubscribeNetworkConnectivityChanges();
+        }
+
+        void SubscribeNetworkConnectivityChanges()
+        {
+            var viewModel = BindingContext as NewSocialVM;
+            messageServices.SubscribeNetworkConnectivityChanges<NewSocialVM>(() =>
+            {
+                // The null check covers connectivity changes that arrive before the view model has
+                // loaded its list.
+                viewModel.SocialList?.Clear();
+            }
+            );
+        }
+
+        async void OnItemSelected(object sender,
+        SelectedItemChangedEventArgs e)
+        {
+
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // The footer reads these settings, so they are set before it is refreshed.
+            Settings.SelectedTab = 3;
+            Settings.IsOfflinePage = false;
+            CommonFunctions.ShowOrHideFooter(BindingContext as NewSocialVM);
+        }
+    }
+}
