@@ -10,7 +10,7 @@ namespace UXDivers.Norvivo.Shared
 	/// <summary>
 	/// Handles the license of an application
 	/// </summary>
-	public class License
+	public partial class License
 	{
 		/// <summary>
 		/// Initializes the kit license using a manifest resource of the calling assembly named
