@@ -28,6 +28,8 @@ namespace ELBERO.JALBELIO
         /// </summary>
         public static NYFWSQLiteDataBase Database => database ?? (database = new NYFWSQLiteDataBase());
 
+        public static ResourceDictionary ResourceDictionary => Current.Resources;
+
         public App()
         {
             InitializeComponent();

@@ -36,7 +36,7 @@ namespace ELBERO.JALBELIO.Common
 		/// </summary>
 		public static HtmlWebViewSource GetLoaderSource()
 		{
-			var htmlStr = "<html><body bgcolor='#FFFFFF'style='margin: 0; padding: 0'><elbero src='loading.gif'style='width: 60px; height:60px; ' /></body></html>";
+			var htmlStr = "<html><body bgcolor='#FFFFFF'style='margin: 0; padding: 0'><img src='loading.gif'style='width: 60px; height:60px; ' /></body></html>";
 			var loadUrls = DependencyService.Get<IGif>().GetGifImageUrl();
 
 			var htmlSource = new HtmlWebViewSource
@@ -50,7 +50,7 @@ namespace ELBERO.JALBELIO.Common
 
 		public static HtmlWebViewSource GetSmallLoaderSource()
 		{
-			var htmlStr = "<html><body bgcolor='#FFFFFF'style='margin: 0; padding: 0'><center><elbero src='loading.gif'style='width: 20px; height:20px; ' /></center></body></html>";
+			var htmlStr = "<html><body bgcolor='#FFFFFF'style='margin: 0; padding: 0'><center><img src='loading.gif'style='width: 20px; height:20px; ' /></center></body></html>";
 			var loadUrls = DependencyService.Get<IGif>().GetGifImageUrl();
 
 			var htmlSource = new HtmlWebViewSource
@@ -64,7 +64,7 @@ namespace ELBERO.JALBELIO.Common
 
 		public static HtmlWebViewSource GetArticlePageLoaderSource()
 		{
-			var htmlStr = "<html><body bgcolor='#FFFFFF'style='margin: 0; padding: 0'><center><elbero src='loading.gif'style='width: 20px; height:20px; ' /></center></body></html>";
+			var htmlStr = "<html><body bgcolor='#FFFFFF'style='margin: 0; padding: 0'><center><img src='loading.gif'style='width: 20px; height:20px; ' /></center></body></html>";
 			var loadUrls = DependencyService.Get<IGif>().GetGifImageUrl();
 
 			var htmlSource = new HtmlWebViewSource

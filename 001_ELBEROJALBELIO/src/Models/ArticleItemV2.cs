@@ -1,4 +1,3 @@
-using ELBERO.JALBELIO.Utils;
 using Newtonsoft.Json;
 using System;
 
@@ -43,10 +42,10 @@ namespace ELBERO.JALBELIO.Models
         public ArticleItemV2Text ArticleItemV2Text { get; set; }
 
         [JsonProperty("richtext")]
-        public ArticleItemV2RichText ArticleItemV2RichText { get; set; }
+        public ArticleItemExRichText ArticleItemV2RichText { get; set; }
 
         [JsonProperty("media")]
-        public ArticleItemV2Media ArticleItemV2Media { get; set; }
+        public ArticleItemExMedia ArticleItemV2Media { get; set; }
 
         /// <summary>
         /// Raw JSON string, not parsed here.

@@ -1,4 +1,3 @@
-using ELBERO.JALBELIO.Utils;
 
 namespace ELBERO.JALBELIO.Models
 {

@@ -1,4 +1,3 @@
-using ELBERO.JALBELIO.Utils;
 using MvvmHelpers;
 using System;
 

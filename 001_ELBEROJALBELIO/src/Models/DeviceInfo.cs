@@ -1,4 +1,3 @@
-using ELBERO.JALBELIO.Utils;
 using Newtonsoft.Json;
 using System;
 

@@ -1,5 +1,4 @@
 using ELBERO.JALBELIO.Common;
-using ELBERO.JALBELIO.Utils;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

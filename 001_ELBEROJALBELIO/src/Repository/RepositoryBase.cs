@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Net.Http.Headers;
 using System.Runtime.ExceptionServices;
+using System.Runtime.CompilerServices;
 
 using ELBERO.JALBELIO.Common;
 using ELBERO.JALBELIO.Models;
@@ -210,7 +211,7 @@ namespace ELBERO.JALBELIO.Repository
             return null;
         }
 
-        public async Task<RequestResult<T>> CheckGetAndParseDataAsync<T>(string deviceKey, string parameters, string methodName) where T : class
+        public async Task<RequestResult<T>> CheckGetAndParseDataAsync<T>(string deviceKey, string parameters, [CallerMemberName] string methodName = null) where T : class
         {
             var requestResultData = await GetAndParseDataAsync<RequestResult<T>>(deviceKey, parameters, methodName);
 
@@ -221,7 +222,7 @@ namespace ELBERO.JALBELIO.Repository
         }
 
 
-        public async Task<RequestResult<T>> CheckPostAndParseDataAsync<T>(string deviceKey, string parameters, string postData, string methodName) where T : class
+        public async Task<RequestResult<T>> CheckPostAndParseDataAsync<T>(string deviceKey, string parameters, string postData, [CallerMemberName] string methodName = null) where T : class
         {
             var requestResultData = await PostAndGetDataAsync<RequestResult<T>>(deviceKey, parameters, postData, methodName);
 

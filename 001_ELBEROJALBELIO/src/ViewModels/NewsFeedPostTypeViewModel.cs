@@ -15,7 +15,7 @@ namespace ELBERO.JALBELIO.ViewModels
         /// </summary>
         public bool IsArticleVisible
         {
-            get { return this.NewsFeedItem.ArticleType != eArticleType.Social && this.NewsFeedItem.ArticleType != eArticleType.Unknown; }
+            get { return this.NewsFeedItem.ArticleType != eArticleType.Social && this.NewsFeedItem.ArticleType != eArticleType.NotSet; }
         }
 
         public bool IsSocialInstagramVisible

@@ -120,7 +120,7 @@ namespace ELBERO.JALBELIO.ViewModels
             // Rebuilds with the last chosen option; if nothing was chosen yet no branch matches
             // and the list stays empty.
             SetIndexDetailsByOptions(selectedItem);
-            this.ShowOrHideFooter();
+            CommonFunctions.ShowOrHideFooter(this);
         }
 
         public void SetIndexDetailsByDate(DateTime date)

@@ -76,7 +76,7 @@ namespace ELBERO.JALBELIO.Views
                     // Redirect to venue page
                     VenueDetail venue = venues.First();
                     // Both branches push modally without animation.
-                    await Navigation.PushModalAsync(new ELBERO.JALBELIO.Views.JALBELIO.MainPage(new ELBERO.JALBELIO.Views.JALBELIO.VenuePage(venue, showReturnButton: true)), false);
+                    await Navigation.PushModalAsync(new ELBERO.JALBELIO.Views.JALBELIO.MainPage(new ELBERO.JALBELIO.Views.JALBELIO.VenuePage(venue, isOneVenue: true)), false);
                 }
             }
         }

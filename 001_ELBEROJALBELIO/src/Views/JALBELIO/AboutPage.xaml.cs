@@ -1,13 +1,10 @@
 using System;
 using System.Threading.Tasks;
-using ELBERO.JALBELIO.MetaData;
 using ELBERO.JALBELIO.Services;
 using PelriVan;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ELBERO.JALBELIO.MetaData.ServiceResponse;
-using ELBERO.JALBELIO.Utilities;
 
 namespace ELBERO.JALBELIO.Views.JALBELIO
 {

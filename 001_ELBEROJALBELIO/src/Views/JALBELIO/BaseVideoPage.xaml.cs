@@ -1,6 +1,3 @@
-using ELBERO.JALBELIO.Cells;
-using ELBERO.JALBELIO.ViewModels.Video;
-using ELBERO.JALBELIO.ViewModels.VideoPreRoll;
 using Plugin.DeviceOrientation;
 using Plugin.DeviceOrientation.Abstractions;
 using Plugin.Settings;

@@ -11,7 +11,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
 			// InitializeComponent must run first, or EntryId is still null here.
 			InitializeComponent ();
 			// The ID is read once at construction; a later change won't show here.
-			this.EntryId.Text = Common.DeviceInfoService.NotificationsId;
+			this.EntryId.Text = ELBERO.JALBELIO.Common.DeviceInfoService.NotificationsId;
 		}
 	}
 }

@@ -41,7 +41,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             // A pending video deep link wins: its page code is read, the stored link data is reset
             // so returning here does not push the same VideoPage again, and only then is the page
             // pushed.
-            if ((Helpers.Settings.PageType == Common.ePage.Video) && (Helpers.Settings.IsPageCodeSet)){
+            if ((Helpers.Settings.PageType == ePage.Video) && (Helpers.Settings.IsPageCodeSet)){
                 string pageCode = Helpers.Settings.PageCode;
                 CommonFunctions.ResetDeepLinkDataObjects();
                 await Navigation.PushAsync(new VideoPage(pageCode));
@@ -54,7 +54,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
 
         }
 
-        private void LiveVideLayoutClicked()
+        private void LiveVideLayoutClicked(object sender, EventArgs e)
         {
 
         }

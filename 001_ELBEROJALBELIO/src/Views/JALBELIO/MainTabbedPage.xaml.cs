@@ -1,6 +1,5 @@
 using ELBERO.JALBELIO.Common;
 using ELBERO.JALBELIO.Helpers;
-using ELBERO.JALBELIO.Models.JALBELIO;
 using ELBERO.JALBELIO.Services;
 using System;
 using Xamarin.Forms;

@@ -1,7 +1,6 @@
 namespace ELBERO.JALBELIO.Views.JALBELIO
 {
     using ELBERO.JALBELIO.Common;
-    using ELBERO.JALBELIO.Database;
     using ELBERO.JALBELIO.Helpers;
     using ELBERO.JALBELIO.Services;
     using ELBERO.JALBELIO.ViewModels;

@@ -101,7 +101,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
 			Device.BeginInvokeOnMainThread(() => { PickerList.Focus(); });
 		}
 
-		private void OnPickerOptionSelected(object sender, SelectedItemChangedEventArgs e)
+		private void OnPickerOptionSelected(object sender, EventArgs e)
 		{
 			PickerLabel.Text = PickerList.Items[PickerList.SelectedIndex];
 			var selectedItem = PickerList.SelectedItem.ToUpperString();
@@ -189,7 +189,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
 				var viewModel = BindingContext as SchedulePageViewModel;
 				// In designer mode the view is logged against the designer code; otherwise it is
 				// logged against the show code.
-				if (viewModel.SelectedItem == Extensions.ToUpperString(eDisplayType.Designer))
+				if (viewModel.SelectedItem == eDisplayType.Designer.ToUpperString())
 				{
 					JALBELIOServices.InsertViewLogExLocally(ePage.Designer, designerCode);
 				}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ELBERO.JALBELIO.Events;
 using ELBERO.JALBELIO.Models;
 using ELBERO.JALBELIO.Services;
 using Plugin.Connectivity;

@@ -7,16 +7,13 @@ using PelriVan;
 using ELBERO.JALBELIO.Services;
 using ELBERO.JALBELIO.ViewModels;
 using ELBERO.JALBELIO.Models;
-using ELBERO.JALBELIO.CustomViews;
 
 
 using ELBERO.JALBELIO.Helpers;
 using ELBERO.JALBELIO.Views.JALBELIO;
 
 using UXDivers.Norvivo.Shared;
-using UXDivers.Norvivo.Shared.Repeater;
 using ELBERO.JALBELIO.Common;
-using ELBERO.JALBELIO.Constant;
 
 namespace ELBERO.JALBELIO.Views.JALBELIO
 {

@@ -1,8 +1,5 @@
 using ELBERO.JALBELIO.ViewModels;
-using ELBERO.JALBELIO.ViewModels.JALBELIO;
-using ELBERO.JALBELIO.Managers;
 using Xamarin.Forms;
-using ELBERO.JALBELIO.Views.JALBELIO.UserControls;
 using PelriVan;
 using Xamarin.Forms.Xaml;
 using ELBERO.JALBELIO.Controls;
