@@ -1,9 +1,6 @@
 using ELBERO.JALBELIO.Controls;
-using ELBERO.JALBELIO.Extensions;
 using ELBERO.JALBELIO.Services;
-using ELBERO.JALBELIO.Services.Model;
 using ELBERO.JALBELIO.UserControls;
-using ELBERO.JALBELIO.ViewModels.JALBELIO;
 using ELBERO.JALBELIO.Views.JALBELIO.Templates;
 using MvvmHelpers;
 using Xamarin.Forms;
@@ -11,15 +8,9 @@ using Xamarin.Forms.Xaml;
 
 namespace ELBERO.JALBELIO.Views.JALBELIO
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ArticleSocialPage : BaseContentPage
     {
         private InfiniteListView ArticlesListView;
-
-        public ArticleSocialPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the page in code; the ProgressDialog is added first, so the content stack covers

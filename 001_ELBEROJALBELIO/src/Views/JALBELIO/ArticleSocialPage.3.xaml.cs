@@ -2,26 +2,14 @@ using System;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using FFImageLoading.Work;
 using ELBERO.JALBELIO.Controls;
-using ELBERO.JALBELIO.Extensions;
-using ELBERO.JALBELIO.Utils;
 using ELBERO.JALBELIO.ViewModels;
-using ELBERO.JALBELIO.ViewModels.Abstract;
-using ELBERO.JALBELIO.Views.Abstract;
-using ELBERO.JALBELIO.Utils.Database;
 using UXDivers.Norvivo.Shared;
 
 namespace ELBERO.JALBELIO.Views.JALBELIO
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ArticleSocialPage : BaseContentPage
     {
-	    public ArticleSocialPage	()
-		{
-			InitializeComponent();
-		}
-
 
         void InternalInit(ArticleSocialPageViewModel viewModel)
         {

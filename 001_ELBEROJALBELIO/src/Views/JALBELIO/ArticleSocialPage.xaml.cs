@@ -1,10 +1,7 @@
 using System;
 using ELBERO.JALBELIO.Views;
 using ELBERO.JALBELIO.Controls;
-using ELBERO.JALBELIO.Source.ELBERO.JALBELIO.Models;
-using ELBERO.JALBELIO.Framework;
 using ELBERO.JALBELIO.Services;
-using ELBERO.JALBELIO.Source.ELBERO.JALBELIO.Enumerations;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -26,11 +23,11 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
 		}
 		async void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
 		{
-		    var article = e.SelectedItem as Article;
-		    // A deselect or non-Article item yields null; nothing is opened then.
+		    var article = e.SelectedItem as Models.ArticleSocialItem;
+		    // A deselect or non-ArticleSocialItem item yields null; nothing is opened then.
 		    if (article == null)
 		        return;
-		    var page = new ArticlePage(article);
+		    var page = new ArticleDetailsPage(article.Code);
             await Navigation.PushAsync(page);
 		}
 	   private void SubscribeNetworkConnectivityChanges()
@@ -40,7 +37,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
 			// is not seen.
 			messageServices.SubscribeNetworkConnectivityChanges<ViewModels.ArticleSocialPageViewModel>(() =>
 			{
-				viewModel.SubscribeNetworkConnectivityChanges();
+				InternalInit(viewModel);
 			});
 		}
 	}

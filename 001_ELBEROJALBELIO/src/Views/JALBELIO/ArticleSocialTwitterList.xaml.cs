@@ -1,13 +1,10 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using ELBERO.JALBELIO.Activate;
 using ELBERO.JALBELIO.Models;
 using ELBERO.JALBELIO.Controls;
 using ELBERO.JALBELIO.Services;
-using ELBERO.JALBELIO.ViewEngine;
 using ELBERO.JALBELIO.ViewModels;
-using ELBERO.JALBELIO.Descriptions;
 
 using MvvmHelpers;
 using Xamarin.Forms.Maps;
@@ -27,7 +24,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
 		public ArticleSocialTwitterList()
 		{
 			// Builds the XAML tree, including ArticlesListView, whose BindingContext the Like and
-			// Retweet taps use to reach LikeClickedCommand.
+			// Retweet taps use to reach InstagramLikeClickedCommand and TwitterClickedCommand.
 			InitializeComponent();
 
 			//Assigning a far reaching instance of the viewmodel object to the page object, as uic
