@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using UXDivers.Norvivo.Shared;
 using FFImageLoading.Forms;
-using ELBERO.JALBELIO.Abstractions;
 using ELBERO.JALBELIO.Converters;
 using ELBERO.JALBELIO.Models;
 using ELBERO.JALBELIO.UserControls;
@@ -332,7 +331,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             };
             photoGrid.SetValue(GridOptionsView.ColumnCountProperty, 4);
             photoGrid.SetBinding(GridOptionsView.ItemsSourceProperty, new Binding("PhotoGallery"));
-            photoGrid.SetValue(GridOptionsView.ItemTemplateProperty, new DataTemplate(LoadPhotoGalleryTemplate));
+            photoGrid.SetValue(GridOptionsView.ItemTemplateProperty, CreatePhotoGalleryTemplate());
             Gallery.Children.Add(photoGrid);
 
             var pastCollectionsFrame = new Frame
@@ -382,7 +381,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             socialMediaGrid.SetValue(GridOptionsView.RowCountProperty, 1);
             socialMediaGrid.SetValue(GridOptionsView.ColumnCountProperty, 7);
             socialMediaGrid.SetBinding(GridOptionsView.ItemsSourceProperty, new Binding("SocialMediaLinks"));
-            socialMediaGrid.SetValue(GridOptionsView.ItemTemplateProperty, new DataTemplate(LoadSocialMediaTemplate));
+            socialMediaGrid.SetValue(GridOptionsView.ItemTemplateProperty, CreateSocialMediaIconTemplate());
             socialMediaGrid.Children.Add(new BoxView());
             aboutContentLayout.Children.Add(socialMediaGrid);
             AboutLayout.Children.Add(aboutContentLayout);
@@ -397,7 +396,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             };
             videoGrid.SetValue(GridOptionsView.ColumnCountProperty, 2);
             videoGrid.SetBinding(GridOptionsView.ItemsSourceProperty, new Binding("VideoGalleryDetails"));
-            videoGrid.SetValue(GridOptionsView.ItemTemplateProperty, new DataTemplate(LoadVideoGalleryTemplate));
+            videoGrid.SetValue(GridOptionsView.ItemTemplateProperty, CreateDesignerVideoTemplate());
             VideoGalleryLayout.Children.Add(videoGrid);
             mainLayout.Children.Add(VideoGalleryLayout);
 

@@ -1,12 +1,4 @@
 using FFImageLoading.Forms;
-using ELBERO.JALBELIO.Controllers;
-using ELBERO.JALBELIO.Domain.Entities;
-using ELBERO.JALBELIO.Helpers.UserInterface.Controls;
-using ELBERO.JALBELIO.Library;
-using ELBERO.JALBELIO.Library.Media;
-using ELBERO.JALBELIO.Localization;
-using ELBERO.JALBELIO.Nodes.JALBELIO;
-using ELBERO.JALBELIO.Services.NavigationService.Enumeration;
 using Plugin.Share;
 using Plugin.Share.Abstractions;
 
@@ -15,9 +7,31 @@ using Xamarin.Forms.Xaml;
 
 namespace ELBERO.JALBELIO.Views.JALBELIO
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DesignerPage : BaseContentPage
     {
+        private DataTemplate CreatePhotoGalleryTemplate()
+        {
+            // One thumbnail per photo of the latest gallery, as in GalleryDetailsPage; a tap opens
+            // the photo viewer on it.
+            return new DataTemplate(() =>
+            {
+                var thumbnail = new CachedImage
+                {
+                    Aspect = Aspect.AspectFit,
+                    HeightRequest = 85,
+                    WidthRequest = 85,
+                    BackgroundColor = Color.White
+                };
+                thumbnail.SetBinding(CachedImage.SourceProperty, "CoverImageThumbnailUrl");
+
+                var tapGesture = new TapGestureRecognizer();
+                tapGesture.Tapped += OnDesignerImageTapped;
+                thumbnail.GestureRecognizers.Add(tapGesture);
+
+                return thumbnail;
+            });
+        }
+
         private DataTemplate CreateSocialMediaIconTemplate()
         {
             // Each icon gets its own tap recognizer, and "Icon" binds against the item shown.

@@ -22,6 +22,11 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         private string FullVenueDetail;
         private Guid eventId;
         private Grid gridClone;
+        private Grid SwitchGrid;
+        private BoxView hBoxView1, hBoxView2, vBoxView1, vBoxView2;
+        private StackLayout StackLayout1, StackLayout2, StackLayout3, Gallery, AboutLayout, VideoGalleryLayout;
+        private Label LabelGallery, LabelAbout, LabelVideo;
+        private Button btnRemoveShow, PastCollectionsButton;
 
         #endregion
 
@@ -32,7 +37,6 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         {
             eventId = eventId;
             InitializeComponent();
-            Settings.EventId = eventId;
             msgServices = new MessageServices();
             BindingContext = new DesignerPageViewModel(eventCode, Navigation);
             SubscribeNetworkConnectivityChanges();
@@ -80,8 +84,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
 
         private void CheckDesignerTab(DesignerPageViewModel viewModel)
         {
-            // Once the view model reports a refresh, the tab layout is left as it is.
-            if(viewModel.IsRefreshed)
+            // Once the tabs have been trimmed (SetColumnDef added columns), the layout is left as it is.
+            if(SwitchGrid.ColumnDefinitions.Count > 0)
             {
                 return;
             }
@@ -93,7 +97,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 RemoveTabbedItem(1, vBoxView1);
                 RemoveTabbedItem(3, vBoxView2);
                 SetColumnDef(1);
-                TwoColumnStack(new StackLayout[] { StackLayout1 });
+                TwoColumnStack(new StackLayout[] { StackLayout2 });
                 return;
             }
             else if(!viewModel.IsPhotoGallery)
@@ -132,10 +136,10 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         private void SubscribeNetworkConnectivityChanges()
         {
             var viewModel = BindingContext as DesignerPageViewModel;
-            msgServices.SubscribeNetworkConnectivityChanges<DesignerPageViewModel>(() => { 
-                // Visibility is recomputed from the current tab template and connection status on
-                // each connectivity change.
-                viewModel.IsVisibleAsPerCondition = MessageServices.CheckTemplateExist(viewModel.AppTab, viewModel.ConnectionStatus); 
+            msgServices.SubscribeNetworkConnectivityChanges<DesignerPageViewModel>(async () => { 
+                // As on the sibling pages, the base load shows or hides the offline footer on each
+                // connectivity change.
+                await viewModel.RefreshPageContentAsync();
             });           
         }
 
@@ -160,7 +164,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         /// <summary>
         /// Handles the tapped event of the about field.
         /// </summary>
-        private void OnAboutTapped()
+        private void OnAboutTapped(object sender, EventArgs eventArgs)
         {
             ResetInfoTabs();
             AboutLayout.IsVisible = true;
@@ -171,7 +175,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         /// <summary>
         /// Handles the tapped event of the Video control.
         /// </summary>
-        private void OnVideoTapped()
+        private void OnVideoTapped(object sender, EventArgs eventArgs)
         {
             var viewModel = BindingContext as DesignerPageViewModel;
             if (!viewModel.IsVideoGalleryVisible)
@@ -187,16 +191,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         /// </summary>
         private async void OnDesignerImageTapped(object sender, EventArgs args)
         {
-            bool isRequireLogin = await CommonFunctions.IsRequireLogin();
-
-            if (isRequireLogin)
-            {
-                MessageServices.GotoLogin(Navigation);
-                Settings.SelectedDesignerTab = (BindingContext as DesignerPageViewModel).AppTab.Title;
-                // The selected tab title is stored before navigating, so it can be restored after
-                // login.
-                await GotoDesignerImagePage(sender);
-            }
+            await GotoDesignerImagePage(sender);
         }
 
         /// <summary>
@@ -207,18 +202,15 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         private async Task GotoDesignerImagePage(object sender)
         {
             var viewModel = BindingContext as DesignerPageViewModel;
-            var image = sender as Models.Image;
-            // Detail pages are opened only when the connection status reports internet. Otherwise
+            var image = ((VisualElement)sender).BindingContext as PhotoGalleryItemDetail;
+            // Detail pages are opened only when the device is connected. Otherwise
             // the tap does nothing.
-            if (MessageServices.CheckInternet(viewModel.ConnectionStatus))
+            if (NetworkConnectivity.IsConnected())
             {
                 Settings.IsDesignerImageStatus = true;
-                // The page is keyed by the tab id. Its view model receives the designer, the
-                // folders and the tapped image's collection item id.
-                await Navigation.PushAsync(new DesignerMediaDetailPage(viewModel.AppTab.Id)
-                {
-                    BindingContext = new DesignerMediaDetailViewModel(viewModel.Designer, viewModel.DesignerFolders, image.CollectionItemId, viewModel.ConnectionStatus)
-                });
+                // The viewer opens on the tapped photo and pages through the latest gallery, as
+                // PastCollectionsPage does through the earlier ones.
+                await Navigation.PushAsync(new DesignerImagesPage(viewModel.PhotoGallery.IndexOf(image), viewModel.PhotoGallery));
             }
         }
 
@@ -227,14 +219,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         /// </summary>
         private async void OnDesignerVideoTapped(object sender, EventArgs args)
         {
-            bool isRequireLogin = await CommonFunctions.IsRequireLogin();
-
-            if (isRequireLogin)
-            {
-                MessageServices.GotoLogin(Navigation);
-                Settings.SelectedDesignerTab = (BindingContext as DesignerPageViewModel).AppTab.Title;
-                await GotoVideoPage(sender);
-            }
+            await GotoVideoPage(sender);
         }
 
         /// <summary>
@@ -245,29 +230,26 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         private async Task GotoVideoPage(object sender)
         {
             var viewModel = BindingContext as DesignerPageViewModel;
-            var video = sender as Models.Video;
+            var video = ((VisualElement)sender).BindingContext as VideoGalleryVideoItem;
 
-            if (MessageServices.CheckInternet(viewModel.ConnectionStatus))
+            if (NetworkConnectivity.IsConnected())
             {
                 Settings.IsDesignerVideoStatus = true;
-                // The video list, the tapped video's detail URL and the current connection status
-                // are handed to the detail view model.
-                await Navigation.PushAsync(new VideoDetailPage(viewModel.AppTab.Id)
-                {
-                    BindingContext = new VideoDetailViewModel(viewModel.AppTab, viewModel.DesignerVideos, true, video.DetailUrl, viewModel.ConnectionStatus)
-                });
+                // The tapped item of the video grid is handed to the video page, which shows its
+                // details and plays it.
+                await Navigation.PushAsync(new VideoPage(video));
             }
         }
 
         /// <summary>
         /// Handles the Tapped event of the SocialMediaIcon control.
         /// </summary>
-        private async void OnSocialMediaIconTapped(object sender, EventArgs args)
+        private void OnSocialMediaIconTapped(object sender, EventArgs args)
         {
-            var viewModel = BindingContext as DesignerPageViewModel;
-            // The link label combines the designer name and the trimmed event code, for example
-            // "Name (CODE)".
-            await CommonFunctions.OpenSocialMediaLink(viewModel.SocialMedia, string.Format("{0} ({1})", viewModel.Name, viewModel.EventCode.Trim()));
+            var icon = ((VisualElement)sender).BindingContext as IconUrlViewModel;
+            // Each icon of the template is bound to one of SocialMediaLinks; its link opens
+            // outside the app.
+            Device.OpenUri(new Uri(icon.Url));
         }
 
         #endregion
@@ -280,13 +262,9 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         private async void PastCollectionsButtonClicked(object sender, EventArgs args)
         {
             var viewModel = BindingContext as DesignerPageViewModel;
-            var navigation = MessageServices.GetEventNavigation();
-            if (MessageServices.CheckInternet(viewModel.ConnectionStatus))
+            if (NetworkConnectivity.IsConnected())
             {
-                await Navigation.PushAsync(new NarrativeBencmarkPage()
-                {
-                    BindingContext = new DesignersViewModel(navigation)
-                });
+                await Navigation.PushAsync(new PastCollectionsPage(viewModel.PastCollectionPhotoGalleryDetails));
             }
         }
 
