@@ -11,11 +11,11 @@ namespace ELBERO.JALBELIO.ViewModels
     {
         public NewsFeed NewsFeedItem { get; set; }
         /// <summary>
-        /// Unknown and Social types never show as articles; every other type does.
+        /// NotSet and Social types never show as articles; every other type does.
         /// </summary>
         public bool IsArticleVisible
         {
-            get { return this.NewsFeedItem.ArticleType != eArticleType.Social && this.NewsFeedItem.ArticleType != eArticleType.Unknown; }
+            get { return this.NewsFeedItem.ArticleType != eArticleType.Social && this.NewsFeedItem.ArticleType != eArticleType.NotSet; }
         }
 
         public bool IsSocialInstagramVisible

@@ -73,14 +73,14 @@ namespace ELBERO.JALBELIO.Views.JALBELIO {
             NewsFeedListView.SetDynamicResource(ListView.SeparatorColorProperty, "MainWrapperBackgroundColor");
             NewsFeedListView.SeparatorVisibility = SeparatorVisibility.Default;
             NewsFeedListView.SetBinding(ListView.ItemsSourceProperty, "NewsFeedList");
-            NewsFeedListView.ItemSelected += OnItemSelected;
+            NewsFeedListView.ItemSelected += NewsFeedListView_ItemSelected;
             NewsFeedListView.HasUnevenRows = true;
             NewsFeedListView.BackgroundColor = Color.LightGray;
             NewsFeedListView.SetBinding(InfiniteListView.HasMoreItemsProperty, "HasMoreItems");
             NewsFeedListView.SetBinding(InfiniteListView.LoadMoreCommandProperty, "LoadDetailsCommand");
             NewsFeedListView.ItemTemplate = new DataTemplate(() => {
                 var newsImage = new CachedImage();
-                newsImage.SetBinding(CachedImage.SourceProperty, "NewsImage");
+                newsImage.SetBinding(CachedImage.SourceProperty, "NewsFeedItem.CoverImageUrl");
                 return new ViewCell { View = newsImage };
             });
             stackLayout.Children.Add(NewsFeedListView);

@@ -19,7 +19,6 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
     /// <summary>
     /// NewsFeedPage XAML Class
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewsFeedPage : BaseContentPage
     {
         #region Methods
@@ -134,7 +133,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             {
                 // Share links reopen the app at its start page as a deep link instead of leaving
                 // for the browser.
-                if (link.Contains("fashionweek.example/share"))
+                if (link.Contains(Constants.DeepLinkBaseUrl + "/share"))
                 {
                     CommonFunctions.ValidateAndLogViewsExLocally(link, null, eDeepLink.Share);
                     await this.Navigation.PushModalAsync(new StartPage(), false);
