@@ -6,24 +6,13 @@ using ELBERO.JALBELIO.Models;
 using ELBERO.JALBELIO.Services;
 using ELBERO.JALBELIO.Views.Common;
 using ELBERO.JALBELIO.ViewModels;
-using ELBERO.JALBELIO.Models.Data;
 
 namespace ELBERO.JALBELIO.Views.JALBELIO
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SocialPage : BaseContentPage
 	{
 		// Keep a ref for commodation
 		private NewSocialVM viewModel;
-
-		public SocialPage()
-		{
-			// Init UI
-			this.InitializeComponent();
-
-			// Setup Listview caching speed after we instantiate it
-			this.SocialListView.Init(70);
-		}
 
 		public async void OnAppearing(object sender, EventArgs e)
 		{

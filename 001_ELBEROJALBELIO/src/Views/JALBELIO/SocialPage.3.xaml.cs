@@ -1,34 +1,20 @@
 using FFImageLoading.Forms;
 using UXDivers.Norvivo.Shared;
-using UXDivers.Norvivo.Shared.Repeater;
+using ELBERO.JALBELIO.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ELBERO.JALBELIO.Views.JALBELIO
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SocialPage : BaseContentPage
     {
-        public BindableProperty TwitterFeedsProperty = BindableProperty.Create(nameof(TwitterFeeds), typeof(SliceObservableCollection<Jalvenia.Model.PostItem>), typeof(SocialPage), default(SliceObservableCollection<Jalvenia.Model.PostItem>));
-        public SliceObservableCollection<Jalvenia.Model.PostItem> TwitterFeeds
-        {
-            get { return (SliceObservableCollection<Jalvenia.Model.PostItem>)GetValue(TwitterFeedsProperty); }
-            set { SetValue(TwitterFeedsProperty, value); }
-        }
+        private InfiniteListView SocialListView;
 
-        public BindableProperty InstagramFeedsProperty = BindableProperty.Create(nameof(InstagramFeeds), typeof(SliceObservableCollection<Jalvenia.Model.PostItem>), typeof(SocialPage), default(SliceObservableCollection<Jalvenia.Model.PostItem>));
-        public SliceObservableCollection<Jalvenia.Model.PostItem> InstagramFeeds
+        private void InitializeComponent()
         {
-            get { return (SliceObservableCollection<Jalvenia.Model.PostItem>)GetValue(InstagramFeedsProperty); }
-            set { SetValue(InstagramFeedsProperty, value); }
-        }
-        public SocialPage()
-        {
-            this.InitializeComponent();
-
             // The factory runs once for every item, so each card gets its own controls and its own
             // converter instances. Nothing built inside it is shared between items.
-            var twitterTemplate = new DataTemplate(() =>
+            var instagramTemplate = new DataTemplate(() =>
             {
                 var mainGrid = new Grid
                 {
@@ -63,8 +49,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                     VerticalOptions = LayoutOptions.Start,
                     Aspect = Xamarin.Forms.Aspect.Fill
                 };
-                // This avatar path reads through the item's SocialPostItem, while the other
-                // bindings in this card read from the item directly.
+                // Like every item path in both cards, the avatar is read through the item's
+                // SocialPostItem.
                 avatarImage.SetBinding(CachedImage.SourceProperty, new Binding("SocialPostItem.SocialPosterAvatarUrl"));
                 // The width stays at 30 in every orientation while the height changes. With
                 // Aspect.Fill, the 25 used on a landscape phone stretches the image, for example
@@ -89,7 +75,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                     FontAttributes = FontAttributes.Bold,
                     Style = App.ResourceDictionary["InstagramBoldStyle"] as Style,
                 };
-                posterNameLabel.SetBinding(Label.TextProperty, new Binding("SocialPosterName"));
+                posterNameLabel.SetBinding(Label.TextProperty, new Binding("SocialPostItem.SocialPosterName"));
                 Grid.SetRow(posterNameLabel, 0);
                 Grid.SetColumn(posterNameLabel, 1);
                 // The span of 3 starting at column 1 covers the rest of the card row, so a long
@@ -103,7 +89,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                     VerticalOptions = LayoutOptions.StartAndExpand,
                     BackgroundColor = Color.White
                 };
-                thumbnailImage.SetBinding(CachedImage.SourceProperty, new Binding("ThumbnailUrl"));
+                thumbnailImage.SetBinding(CachedImage.SourceProperty, new Binding("SocialPostItem.ThumbnailUrl"));
                 // Thumbnail heights follow orientation, for example 310 on a portrait phone and
                 // 360 on any tablet. Without a HeightRequest the card height would depend on the
                 // image that loads.
@@ -165,7 +151,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                     Style = App.ResourceDictionary["InstagramRegularStyle"] as Style,
                     Margin = App.ResourceDictionary["Padding-10"] as Thickness? ?? new Thickness(0)
                 };
-                messageLabel.SetBinding(Label.TextProperty, new Binding("Message"));
+                messageLabel.SetBinding(Label.TextProperty, new Binding("SocialPostItem.Message"));
                 // No child is placed in row 3. Its Auto height leaves it collapsed, so the message
                 // sits directly under the icons.
                 Grid.SetRow(messageLabel, 4);
@@ -194,7 +180,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 // The converter is read from the footer's own Resources under the same key it was
                 // added with. If the key is renamed in only one place, the lookup fails when the
                 // card is created.
-                createdTimeLabel.SetBinding(Label.TextProperty, new Binding("CreatedTime", converter: (IValueConverter)footerLayout.Resources["DateToHumanizer"]));
+                createdTimeLabel.SetBinding(Label.TextProperty, new Binding("SocialPostItem.CreatedTime", converter: (IValueConverter)footerLayout.Resources["DateToHumanizer"]));
                 footerLayout.Children.Add(createdTimeLabel);
                 var iconImage = new Image();
                 // The icon source comes from the item, so each post can show its own source marker
@@ -209,7 +195,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 return mainGrid;
             });
 
-            var instagramTemplate = new DataTemplate(() =>
+            var twitterTemplate = new DataTemplate(() =>
             {
                 var mainGrid = new Grid
                 {
@@ -241,8 +227,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                     VerticalOptions = LayoutOptions.Start,
                     Aspect = Xamarin.Forms.Aspect.Fill
                 };
-                // Here the avatar URL is read from the item directly.
-                avatarImage.SetBinding(CachedImage.SourceProperty, new Binding("SocialPosterAvatarUrl"));
+                // The avatar URL is read through the item's SocialPostItem here too.
+                avatarImage.SetBinding(CachedImage.SourceProperty, new Binding("SocialPostItem.SocialPosterAvatarUrl"));
                 avatarImage.SetBinding(VisualElement.HeightRequestProperty, ToBinding(new OnOrientationDouble
                 {
                     Default = 30,
@@ -266,7 +252,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                     Style = App.ResourceDictionary["TwitterBoldStyle"] as Style,
                     TextColor = Color.Black
                 };
-                posterNameLabel.SetBinding(Label.TextProperty, new Binding("SocialPosterName"));
+                posterNameLabel.SetBinding(Label.TextProperty, new Binding("SocialPostItem.SocialPosterName"));
                 Grid.SetRow(posterNameLabel, 0);
                 Grid.SetColumn(posterNameLabel, 1);
                 mainGrid.Children.Add(posterNameLabel);
@@ -282,7 +268,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                     FontAttributes = FontAttributes.None,
                     TextColor = Color.FromRgba(93, 109, 126, 255),
                 };
-                userNameLabel.SetBinding(Label.TextProperty, new Binding("SocialUserName"));
+                userNameLabel.SetBinding(Label.TextProperty, new Binding("SocialPostItem.SocialUserName"));
                 Grid.SetRow(userNameLabel, 0);
                 Grid.SetColumn(userNameLabel, 2);
                 mainGrid.Children.Add(userNameLabel);
@@ -307,7 +293,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 };
                 // The converter comes from this layout's own Resources, under the same key it was
                 // registered with just above.
-                createdTimeLabel.SetBinding(Label.TextProperty, new Binding("CreatedTime", converter: (IValueConverter)timeLayout.Resources["DateToHumanizer"]));
+                createdTimeLabel.SetBinding(Label.TextProperty, new Binding("SocialPostItem.CreatedTime", converter: (IValueConverter)timeLayout.Resources["DateToHumanizer"]));
                 timeLayout.Children.Add(createdTimeLabel);
                 var iconImage = new Image();
                 iconImage.SetBinding(Image.SourceProperty, new Binding("Icon"));
@@ -325,7 +311,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                     BackgroundColor = Color.White,
                     Margin = new Thickness(0)
                 };
-                thumbnailImage.SetBinding(CachedImage.SourceProperty, new Binding("ThumbnailUrl"));
+                thumbnailImage.SetBinding(CachedImage.SourceProperty, new Binding("SocialPostItem.ThumbnailUrl"));
                 // The same orientation heights are used as in the other card, so photos line up
                 // across both feeds.
                 thumbnailImage.SetBinding(VisualElement.HeightRequestProperty, ToBinding(new OnOrientationDouble
@@ -350,7 +336,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                     Style = App.ResourceDictionary["TwitterBoldStyle"] as Style,
                     TextColor = Color.Black
                 };
-                messageLabel.SetBinding(Label.TextProperty, new Binding("Message"));
+                messageLabel.SetBinding(Label.TextProperty, new Binding("SocialPostItem.Message"));
                 Grid.SetRow(messageLabel, 1);
                 Grid.SetColumn(messageLabel, 1);
                 Grid.SetColumnSpan(messageLabel, 3);
@@ -391,15 +377,24 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 return mainGrid;
             });
 
-            // InstagramCarousel and TwitterCarousel are created by InitializeComponent, so these
-            // assignments have to come after it.
-            InstagramCarousel.ItemTemplate = instagramTemplate;
-            TwitterCarousel.ItemTemplate = twitterTemplate;
-
-            // The token falls back to an empty string when no auth token setting is stored, so the
-            // view model is always built with a non-null token. The context is set after the item
-            // templates are assigned.
-            this.BindingContext = new Jalvenia.ViewModels.FeedsViewModel(Plugin.Settings.CrossSettings.Current.GetValueOrDefault(ELBERO.JALBELIO.Constants.SettingsKeys.AuthTokenKey, string.Empty));
+            // One list cell holds both cards; each card shows only for posts of its own network.
+            SocialListView = new InfiniteListView
+            {
+                HasUnevenRows = true,
+                ItemTemplate = new DataTemplate(() => new ViewCell
+                {
+                    View = new StackLayout { Spacing = 0, Children = { (View)instagramTemplate.CreateContent(), (View)twitterTemplate.CreateContent() } }
+                })
+            };
+            SocialListView.SetBinding(ListView.ItemsSourceProperty, "SocialPosts");
+            SocialListView.SetBinding(InfiniteListView.HasMoreItemsProperty, "HasMoreItems");
+            SocialListView.SetBinding(InfiniteListView.LoadMoreCommandProperty, "LoadDetailsCommand");
+            SocialListView.SetBinding(VisualElement.IsVisibleProperty, "IsNotBusyAndConnected");
+            SocialListView.ItemSelected += OnItemSelected;
+            AbsoluteLayout.SetLayoutBounds(SocialListView, new Rectangle(0, 0, 1, 1));
+            AbsoluteLayout.SetLayoutFlags(SocialListView, AbsoluteLayoutFlags.All);
+            // The ProgressDialog shows while loading; the list covers it once loaded and connected.
+            Content = new AbsoluteLayout { Children = { new UserControls.ProgressDialog(), SocialListView } };
         }
 
         /// <summary>

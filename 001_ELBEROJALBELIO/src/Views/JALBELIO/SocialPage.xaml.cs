@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ELBERO.JALBELIO.Extensions;
 using ELBERO.JALBELIO.Services;
 using ELBERO.JALBELIO.ViewModels;
 using ELBERO.JALBELIO.Models;
@@ -37,15 +36,9 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             {
                 // The null check covers connectivity changes that arrive before the view model has
                 // loaded its list.
-                viewModel.SocialList?.Clear();
+                viewModel.SocialPosts?.Clear();
             }
             );
-        }
-
-        async void OnItemSelected(object sender,
-        SelectedItemChangedEventArgs e)
-        {
-
         }
 
         protected override void OnAppearing()
