@@ -11,7 +11,7 @@ namespace ELBERO.JALBELIO.ViewModels
     {
         public NewsFeed NewsFeedItem { get; set; }
         /// <summary>
-        /// Unknown and Social types never show as articles; every other type does.
+        /// NotSet and Social types never show as articles; every other type does.
         /// </summary>
         public bool IsArticleVisible
         {
