@@ -52,6 +52,9 @@ namespace PhoneHost
 
 		public UiQueue Queue { get; } = new UiQueue();
 
+		/// <summary>The thread that runs the UI queue (the one running the current command).</summary>
+		public int UiThread { get; private set; }
+
 		/// <summary>True once the app closed, crashed or was quit.</summary>
 		public bool Closed { get; private set; }
 
@@ -134,6 +137,7 @@ namespace PhoneHost
 		{
 			var previous = SynchronizationContext.Current;
 			SynchronizationContext.SetSynchronizationContext(Queue);
+			UiThread = Environment.CurrentManagedThreadId;
 			try
 			{
 				if (action != null)

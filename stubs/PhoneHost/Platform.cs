@@ -82,7 +82,7 @@ namespace PhoneHost
 			this.storeFolder = storeFolder;
 		}
 
-		public bool IsInvokeRequired => false;
+		public bool IsInvokeRequired => Environment.CurrentManagedThreadId != phone.UiThread;
 
 		public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
