@@ -12,6 +12,8 @@ namespace PelriVan
     {
         public bool UseHttps { get; set; } = true;
 
+        public bool UseLocalUrl { get; set; }
+
         /// <summary>
         /// Validation failures and null credentials throw; only failures during the HTTP post are
         /// folded into the returned response.
@@ -65,8 +67,8 @@ namespace PelriVan
         protected internal Uri ComposeApiUrl(PelriVanBaseRequest request)
         {
             StringBuilder urlBuilder = new StringBuilder();
-            urlBuilder.Append(UseHttps ? "https://" : "http://");
-            urlBuilder.Append(ClientConstants.WEB_SERVICE_V1_URL);
+            urlBuilder.Append(UseHttps && !UseLocalUrl ? "https://" : "http://");
+            urlBuilder.Append(UseLocalUrl ? ClientConstants.WEB_SERVICE_V1_LOCALURL : ClientConstants.WEB_SERVICE_V1_URL);
             urlBuilder.Append(request.ApiRoute);
             return new Uri(urlBuilder.ToString());
         }
