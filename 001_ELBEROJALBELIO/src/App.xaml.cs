@@ -22,6 +22,7 @@ namespace ELBERO.JALBELIO
 
         private static NYFWSQLiteDataBase database;
         private bool isPosting;
+        private bool isLoopRunning;
 
         /// <summary>
         /// Shared by every App instance and created on first access.
@@ -195,8 +196,15 @@ namespace ELBERO.JALBELIO
         {
             // Upload loop: it waits 60 s before the first attempt and 60 s between attempts. It
             // runs while isPosting is true, but the flag is checked only after each wait, so
-            // clearing it ends the loop up to 60 s later.
+            // clearing it ends the loop up to 60 s later; a start while it still runs only keeps
+            // it going, so there is never a second loop.
             isPosting = true;
+            if (isLoopRunning)
+            {
+                return;
+            }
+
+            isLoopRunning = true;
             await Task.Delay(TimeSpan.FromSeconds(60));
 
             do
@@ -215,6 +223,8 @@ namespace ELBERO.JALBELIO
 
                 await Task.Delay(TimeSpan.FromSeconds(60));
             } while (isPosting);
+
+            isLoopRunning = false;
         }
 
         /// <summary>

@@ -79,14 +79,14 @@ namespace ELBERO.JALBELIO.Services
         {
             CommonFunctions.SetFooterColor(Color.Black, "info");
             // The offline branch reads the last sync time from the database; with no sync record
-            // this dereference fails.
+            // (before the first sync or after a reset) the time is left blank.
             if (Settings.IsOfflinePage)
             {
                 viewModel.IsOfflineFooterVisible = true;
                 viewModel.IsFooterVisible = false;
                 // Humanize renders the time relative to now, e.g. a sync three hours ago becomes
                 // "3 hours ago".
-                var offlineDatetime = App.Database.GetDataSyncDetails().LastUpdateDateTime.Humanize();
+                var offlineDatetime = App.Database.GetDataSyncDetails()?.LastUpdateDateTime.Humanize();
                 string offlineText = "offline mode.   last sync: " + offlineDatetime;
                 viewModel.OfflineFooterText = offlineText;
             }

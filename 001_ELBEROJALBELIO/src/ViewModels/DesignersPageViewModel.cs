@@ -27,6 +27,8 @@ namespace ELBERO.JALBELIO.ViewModels
 			Initialize();
 		}
 
+		public override async Task RefreshPageContentAsync() => await OnRefreshPageContentAsync();
+
 		private async Task OnRefreshPageContentAsync()
 		{
 			// The list is emptied before syncing, so the page shows nothing until the new data is

@@ -108,6 +108,8 @@ namespace ELBERO.JALBELIO.ViewModels
                 }));
             }
         }
+        public override async Task RefreshPageContentAsync() => await OnRefreshPageContentAsync();
+
         private async Task OnRefreshPageContentAsync()
         {
             // Headers are hidden and the list cleared before the sync, so stale rows are not shown

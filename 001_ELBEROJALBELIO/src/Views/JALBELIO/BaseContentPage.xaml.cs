@@ -14,7 +14,9 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         {
             InitializeComponent();
             // Each new page replaces the shared static instance, and the static subscribe method
-            // below uses whichever instance was set last.
+            // below uses whichever instance was set last; the replaced one stops listening, so an
+            // error pushes one error page.
+            messageServices?.UnsubscribeErrorPage();
             messageServices = new MessageServices();
             SubscribeRedirectToErrorPage();
         }

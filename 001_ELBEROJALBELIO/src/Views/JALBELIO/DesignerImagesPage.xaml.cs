@@ -76,7 +76,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         {
             var viewModel = BindingContext as DesignerImagesViewModel;
             // The alert task is not awaited; the handler returns while the dialog is still shown.
-            DisplayAlert(viewModel.Name, viewModel.Description, "OK");
+            DisplayAlert(viewModel.Title, viewModel.Description, "OK");
         }
     }
 }

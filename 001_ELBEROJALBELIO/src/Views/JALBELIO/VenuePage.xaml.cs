@@ -68,10 +68,19 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             Navigation.PushAsync(new MapPageiOS(venueDetail));
         }
 
+        /// <summary>
+        /// The only venue is the root of its page, where back asks to exit; from the list, back
+        /// returns to it and is handled here.
+        /// </summary>
         protected override bool OnBackButtonPressed()
         {
+            if (IsOneVenue)
+            {
+                return CommonServices.OnBackButtonPressed();
+            }
+
             Navigation.PopAsync();
-            return base.OnBackButtonPressed();
+            return true;
         }
     }
 }
