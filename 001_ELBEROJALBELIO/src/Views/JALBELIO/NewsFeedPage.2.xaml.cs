@@ -81,7 +81,9 @@ namespace ELBERO.JALBELIO.Views.JALBELIO {
             NewsFeedListView.ItemTemplate = new DataTemplate(() => {
                 var newsImage = new CachedImage();
                 newsImage.SetBinding(CachedImage.SourceProperty, "NewsFeedItem.CoverImageUrl");
-                return new ViewCell { View = newsImage };
+                var newsTitle = new Label { Margin = new Thickness(10d, 5d), TextColor = Color.Black, FontSize = 16d };
+                newsTitle.SetBinding(Label.TextProperty, "NewsFeedItem.Title");
+                return new ViewCell { View = new StackLayout { BackgroundColor = Color.White, Children = { newsImage, newsTitle } } };
             });
             stackLayout.Children.Add(NewsFeedListView);
 
