@@ -65,6 +65,7 @@ namespace PhoneHost
 			Constants.ApiUrlBase = options.Api;
 			Constants.ApiPassword = settings["ApiPassword"];
 			PelriVanHandler.Credentials = settings["PelriVanCredentials"];
+			PelriVanHandler.Instance.UseLocalUrl = true;
 
 			if (options.Link == null)
 				return new App();

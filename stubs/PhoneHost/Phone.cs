@@ -64,7 +64,7 @@ namespace PhoneHost
 		/// <summary>Sets the network state the app sees and tells it of the change.</summary>
 		partial void SetConnected(bool connected);
 
-		/// <summary>Installs the platform, creates and starts the app; returns what happened and the first screen.</summary>
+		/// <summary>Installs the platform, creates and starts the app; returns its first screen, what happened and the screen once it settled.</summary>
 		public string Start(PhoneOptions options)
 		{
 			Directory.CreateDirectory(options.Data);
@@ -77,6 +77,8 @@ namespace PhoneHost
 			{
 				app = CreateApp(options);
 				app.SendStart();
+				Lifecycle();
+				Effect(Look().Text);
 			});
 		}
 
@@ -161,22 +163,21 @@ namespace PhoneHost
 
 		/// <summary>
 		/// Runs queued work and the lifecycle. With seconds, until they passed; else until the queue
-		/// stayed empty with no request in flight for a moment (at most 30 s).
+		/// stayed empty, with no request in flight and no thread-pool work waiting, for a moment (at
+		/// most 30 s).
 		/// </summary>
 		void Pump(double seconds)
 		{
 			var clock = Stopwatch.StartNew();
 			var quiet = Stopwatch.StartNew();
 			var limit = seconds > 0 ? seconds * 1000 : 30000;
-			var poolWork = ThreadPool.CompletedWorkItemCount;
 			while (!Closed && clock.ElapsedMilliseconds < limit)
 			{
 				Guard(Lifecycle);
 				if (Closed)
 					break;
-				if (Queue.RunOne(10) || HttpWatch.InFlight > 0 || poolWork != ThreadPool.CompletedWorkItemCount)
+				if (Queue.RunOne(10) || HttpWatch.InFlight > 0 || ThreadPool.PendingWorkItemCount > 0)
 				{
-					poolWork = ThreadPool.CompletedWorkItemCount;
 					quiet.Restart();
 					continue;
 				}
@@ -369,8 +370,8 @@ namespace PhoneHost
 			var top = pages.LastOrDefault();
 			if (top == null)
 				return screen;
-			var title = pages.AsEnumerable().Reverse().Select(p => p.Title?.Trim()).FirstOrDefault(t => !string.IsNullOrEmpty(t));
-			screen.Line($"== {(title == null ? "" : title + " ")}({top.GetType().Name})");
+			var title = top.Title?.Trim();
+			screen.Line($"== {(string.IsNullOrEmpty(title) ? "" : title + " ")}({top.GetType().Name})");
 			if (menu != null && !menu.IsPresented)
 			{
 				var icon = Source(menu.Master.IconImageSource) ?? "menu";
@@ -420,11 +421,11 @@ namespace PhoneHost
 					act = button.SendClicked;
 					break;
 				case Entry entry:
-					text = $"[entry {entry.Placeholder}] {entry.Text}";
+					text = $"[entry{Prefixed(entry.Placeholder)}] {entry.Text}";
 					screen.Inputs.Add(entry);
 					break;
 				case SearchBar search:
-					text = $"[search {search.Placeholder}] {search.Text}";
+					text = $"[search{Prefixed(search.Placeholder)}] {search.Text}";
 					screen.Inputs.Add(search);
 					break;
 				case Editor editor:
@@ -432,7 +433,7 @@ namespace PhoneHost
 					screen.Inputs.Add(editor);
 					break;
 				case Picker picker:
-					text = $"[picker {picker.Title}] {picker.SelectedItem}";
+					text = $"[picker{Prefixed(picker.Title)}] {picker.SelectedItem}";
 					screen.Pickers.Add(picker);
 					break;
 				case Image image:
@@ -547,6 +548,8 @@ namespace PhoneHost
 				return () => tap.SendTapped(view);
 			return ((IElementController)element).LogicalChildren.Select(FirstTap).FirstOrDefault(t => t != null);
 		}
+
+		static string Prefixed(string text) => string.IsNullOrEmpty(text) ? "" : " " + text;
 
 		static string Source(ImageSource source)
 		{

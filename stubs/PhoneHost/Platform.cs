@@ -38,8 +38,6 @@ namespace PhoneHost
 			action();
 			return true;
 		}
-
-		public int Count => items.Count;
 	}
 
 	/// <summary>Counts the HTTP requests in flight, so the host knows when the app still waits for an answer.</summary>
