@@ -125,10 +125,11 @@ namespace PhoneHost
 				effects.Add(text);
 		}
 
+		/// <summary>The app ended (closed itself or crashed): the effect is printed and commands stop.</summary>
 		public void Close(string text)
 		{
 			Effect(text);
-			Closed = true;
+			Stop();
 		}
 
 		/// <summary>
