@@ -140,7 +140,7 @@ namespace ELBERO.JALBELIO.ViewModels
 			// An empty page sets HasMoreItems false; any non-empty page, even one shorter than
 			// ItemsPerPage, keeps it true.
 			HasMoreItems = entity.Any();
-            var tempSocialPostItems = entity.Select(e => new SocialPostItemViewModel() { SocialPostItem = e });
+            var tempSocialPostItems = entity.Select(e => new SocialPostItemViewModel() { SocialPostItem = e }).ToList();
             SocialPosts.AddRange(tempSocialPostItems);
         }
 

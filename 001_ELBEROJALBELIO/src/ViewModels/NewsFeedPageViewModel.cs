@@ -126,10 +126,12 @@ namespace ELBERO.JALBELIO.ViewModels
             // is only known after one extra empty request.
             this.HasMoreItems = entity.Any();
 
+            // Made once into a list: AddRange enumerates what it gets twice, and a lazy query
+            // would give the list other view models than the ones it announces.
             var newsFeedList = entity.Select(e => new NewsFeedPostTypeViewModel
             {
                 NewsFeedItem = e
-            });
+            }).ToList();
 
             this.NewsFeedList.AddRange(newsFeedList);
         }
