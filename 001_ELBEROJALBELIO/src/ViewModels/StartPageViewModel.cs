@@ -84,7 +84,7 @@ namespace ELBERO.JALBELIO.ViewModels
             Device.BeginInvokeOnMainThread(async () =>
             {
                 IsNotBusyAndConnected = false;
-                // Tab 2 for video, 1 for events, 0 for news-style pages; designer and gallery
+                // Tab 2 for video, 1 for events, 3 for social, 0 for news-style pages; designer and gallery
                 // pages open outside the tabbed page and leave SelectedTab as it was.
                 switch (Settings.PageType)
                 {
@@ -97,6 +97,10 @@ namespace ELBERO.JALBELIO.ViewModels
                         break;
                     case ePage.Event:
                             Settings.SelectedTab = 1;
+                            await this.navigation.PushModalAsync(new MainPage(new MainTabbedPage()), false);
+                        break;
+                    case ePage.Social:
+                            Settings.SelectedTab = 3;
                             await this.navigation.PushModalAsync(new MainPage(new MainTabbedPage()), false);
                         break;
                     case ePage.NotSet:
