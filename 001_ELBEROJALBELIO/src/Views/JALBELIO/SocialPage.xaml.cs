@@ -24,7 +24,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             jalbelioServices = new JALBELIOServices();
             // The view model is created here, before subscribing, because the connectivity handler
             // captures this instance once; a later BindingContext swap would leave the handler
-            // clearing the old list.
+            // reloading the old list.
             BindingContext = new NewSocialVM(Navigation);
             SubscribeNetworkConnectivityChanges();
         }
@@ -34,9 +34,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             var viewModel = BindingContext as NewSocialVM;
             messageServices.SubscribeNetworkConnectivityChanges<NewSocialVM>(() =>
             {
-                // The null check covers connectivity changes that arrive before the view model has
-                // loaded its list.
-                viewModel.SocialPosts?.Clear();
+                // The list is loaded again from the first page.
+                viewModel.Initialize();
             }
             );
         }
