@@ -170,11 +170,11 @@ namespace ELBERO.JALBELIO.Services
         }
 
         /// <summary>
-        /// No endpoint serves combined articles and social posts, so there are none to show.
+        /// No endpoint serves combined articles and social posts: the items are the locally stored shows.
         /// </summary>
         public List<ArticleSocialItem> GetArticleSocial()
         {
-            return new List<ArticleSocialItem>();
+            return GetEvents().Select(e => new ArticleSocialItem { Id = e.Id, Code = e.Code, Title = e.Name, Description = e.Description, Image = e.CoverImageThumbnailUrl, CreatedOn = e.TimeStart }).ToList();
         }
 
         #endregion

@@ -142,7 +142,8 @@ namespace ELBERO.JALBELIO.ViewModels
             // The service call itself is synchronous; the short wait keeps the load asynchronous.
             await Task.Delay(300);
 
-            var result = jalbelioServices.GetArticleSocial();
+            // The next ItemsPerPage items after those shown.
+            var result = jalbelioServices.GetArticleSocial().Skip(ArticlesAndSocials.Count).Take(ItemsPerPage).ToList();
             // HasMoreItems is true whenever this call returned at least one item, so an empty
             // result ends further loading.
             HasMoreItems = result.Any();

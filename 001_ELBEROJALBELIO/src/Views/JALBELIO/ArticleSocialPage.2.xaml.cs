@@ -53,11 +53,14 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 HeightRequest = 1
             });
 
+            var itemTemplate = new DataTemplate(typeof(TextCell));
+            itemTemplate.SetBinding(TextCell.TextProperty, "Title");
+            itemTemplate.SetBinding(TextCell.DetailProperty, "Description");
             ArticlesListView = new InfiniteListView
             {
                 SeparatorVisibility = SeparatorVisibility.Default,
                 HasUnevenRows = true,
-                ItemTemplate = new DataTemplate(() => new ViewCell())
+                ItemTemplate = itemTemplate
             };
             ArticlesListView.SetDynamicResource(ListView.SeparatorColorProperty, "MainWrapperBackgroundColor");
             ArticlesListView.SetBinding(ListView.ItemsSourceProperty, "ArticlesAndSocials");

@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 namespace ELBERO.JALBELIO.Views.JALBELIO
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SettingsPage : BaseContentPage
+    public partial class SettingsPage : ContentPage
     {
 
         protected override bool OnBackButtonPressed()
