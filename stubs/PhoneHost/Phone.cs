@@ -49,6 +49,9 @@ namespace PhoneHost
 		readonly List<AlertArguments> alerts = new List<AlertArguments>();
 		List<Page> shown = new List<Page>();
 		Application app;
+		/// <summary>The pickers the renderer watches, and the one whose chooser is open (a picker opens it when focused, even hidden).</summary>
+		readonly HashSet<Picker> pickers = new HashSet<Picker>();
+		Picker chooser;
 
 		public UiQueue Queue { get; } = new UiQueue();
 
@@ -332,6 +335,7 @@ namespace PhoneHost
 				var index = picker.Items.ToList().FindIndex(i => Contains(i, text));
 				if (index >= 0)
 				{
+					chooser = null;
 					picker.SelectedIndex = index;
 					return;
 				}
@@ -394,6 +398,11 @@ namespace PhoneHost
 			var texts = new List<string>();
 			Walk(top, screen, texts, null, null);
 			texts.ForEach(screen.Line);
+			if (chooser != null)
+			{
+				screen.Line($"[chooser{Prefixed(chooser.Title)}] {string.Join(" | ", chooser.Items)}");
+				screen.Pickers.Add(chooser);
+			}
 			foreach (var alert in alerts)
 				screen.Line($"!! ALERT {alert.Title}: {alert.Message} [{string.Join("/", new[] { alert.Accept, alert.Cancel }.Where(b => b != null))}]");
 			return screen;
@@ -405,6 +414,8 @@ namespace PhoneHost
 		/// </summary>
 		void Walk(Element element, Screen screen, List<string> texts, Action row, List<object> items)
 		{
+			if (element is Picker watched && pickers.Add(watched))
+				watched.FocusChangeRequested += (sender, e) => { e.Result = true; chooser = e.Focus ? watched : null; };
 			if (element is VisualElement visual && !visual.IsVisible)
 				return;
 			string text = null;
