@@ -81,9 +81,17 @@ namespace ELBERO.JALBELIO.Views.JALBELIO {
             NewsFeedListView.ItemTemplate = new DataTemplate(() => {
                 var newsImage = new CachedImage();
                 newsImage.SetBinding(CachedImage.SourceProperty, "NewsFeedItem.CoverImageUrl");
+                newsImage.SetBinding(VisualElement.IsVisibleProperty, "IsArticleVisible");
                 var newsTitle = new Label { Margin = new Thickness(10d, 5d), TextColor = Color.Black, FontSize = 16d };
                 newsTitle.SetBinding(Label.TextProperty, "NewsFeedItem.Title");
-                return new ViewCell { View = new StackLayout { BackgroundColor = Color.White, Children = { newsImage, newsTitle } } };
+                // A social post shows its poster, text and image; other items leave these empty.
+                var socialPoster = new Label { Margin = new Thickness(10d, 0d), TextColor = Color.Black, FontAttributes = FontAttributes.Bold };
+                socialPoster.SetBinding(Label.TextProperty, "NewsFeedItem.SocialPostItem.SocialPosterName");
+                var socialText = new Label { Margin = new Thickness(10d, 0d), TextColor = Color.Black };
+                socialText.SetBinding(Label.TextProperty, "NewsFeedItem.SocialPostItem.Message");
+                var socialImage = new CachedImage();
+                socialImage.SetBinding(CachedImage.SourceProperty, "NewsFeedItem.SocialPostItem.ThumbnailUrl");
+                return new ViewCell { View = new StackLayout { BackgroundColor = Color.White, Children = { newsImage, newsTitle, socialPoster, socialText, socialImage } } };
             });
             stackLayout.Children.Add(NewsFeedListView);
 
