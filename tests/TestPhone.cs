@@ -53,7 +53,7 @@ namespace JALBELIO.Tests
         public string Run(string command) => Phone.Run(command);
 
         /// <summary>Runs the commands one after another; answers what the last one printed.</summary>
-        public string Run(params string[] commands) => commands.Select(Phone.Run).Last();
+        public string Run(params string[] commands) => commands.Select(Phone.Run).ToList().Last();
 
         public void EditData(Action<JsonNode> edit)
         {
