@@ -45,6 +45,15 @@ namespace JALBELIO.Tests
         }
 
         [Fact]
+        public async Task A_photo_link_opens_the_viewer_once_and_a_reconnect_reloads_only_its_gallery()
+        {
+            await using var phone = await TestPhone.StartAsync(link: "https://cms.runway-app.example/share/05A00017");
+            Assert.Contains("== Look 2 (DesignerImagesPage)", phone.Screen);
+
+            Assert.StartsWith("== Priya Raman Fall/Winter 2027 (GalleryDetailsPage)", phone.Run("back", "offline", "online"));
+        }
+
+        [Fact]
         public async Task Videos_shows_the_live_banner_and_a_video_that_shares_and_plays()
         {
             await using var phone = await TestPhone.StartAsync();

@@ -13,7 +13,7 @@ namespace ELBERO.JALBELIO.ViewModels
     public class GalleryDetailsPageViewModel : ViewModelBase
     {
         private readonly JALBELIOServices jalbelioServices = new JALBELIOServices();
-        private readonly Func<Task> load;
+        private Func<Task> load;
 
         private PhotoGalleryDetail photoGalleryDetail;
         public PhotoGalleryDetail PhotoGalleryDetail
@@ -35,7 +35,7 @@ namespace ELBERO.JALBELIO.ViewModels
         }
 
         /// <summary>
-        /// Loads the photo's gallery, then shows the photo in it.
+        /// Loads the photo's gallery, then shows the photo in it; a reload refreshes the gallery only.
         /// </summary>
         public GalleryDetailsPageViewModel(string photoCode, INavigation navigation) : base(navigation)
         {
@@ -59,7 +59,8 @@ namespace ELBERO.JALBELIO.ViewModels
             var rrPhoto = await jalbelioServices.GetPhotoByCodeAsync(DeviceKey, photoCode);
             await CommonServices.ExecuteRequestResultActionsAsync(rrPhoto, navigation, async () =>
             {
-                await GetGalleryAsync(rrPhoto.Entity.ParentCode);
+                load = () => GetGalleryAsync(rrPhoto.Entity.ParentCode);
+                await load();
 
                 if (PhotoGalleryDetail != null)
                 {
