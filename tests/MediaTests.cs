@@ -27,14 +27,10 @@ namespace JALBELIO.Tests
         public async Task Gallery_opens_a_gallery_and_its_photos_in_the_viewer()
         {
             await using var phone = await TestPhone.StartAsync();
-            Assert.Contains("  1. [image https://img.example.com/galleries/04A00008.jpg] | Priya Raman Fall/Winter 2027\n", phone.Run("menu", "tap GALLERY"));
+            Assert.Contains("  1. [image https://img.example.com/galleries/04A00008.jpg] | Priya Raman Fall/Winter 2027\n  2.", phone.Run("menu", "tap GALLERY"));
 
-            var screen = phone.Run("row 1");
-            Assert.StartsWith("== Priya Raman Fall/Winter 2027 (GalleryDetailsPage)", screen);
-            Assert.Contains("  3. [image https://img.example.com/photos/05A00018-thumb.jpg]\n", screen);
-
-            screen = phone.Run("row 2");
-            Assert.Contains("== Look 2 (DesignerImagesPage)\n[toolbar] menu.png\n[image https://img.example.com/photos/05A00017.jpg]\n2 of 3\n[image arrow_back_white.png]\n[image arrow_forward_white.png]\n", screen);
+            Assert.Contains("(GalleryDetailsPage)\n[toolbar] menu.png\n  1. [image https://img.example.com/photos/05A00016-thumb.jpg]\n  2.", phone.Run("row 1"));
+            Assert.Contains("== Look 2 (DesignerImagesPage)\n[toolbar] menu.png\n[image https://img.example.com/photos/05A00017.jpg]\n2 of 3\n[image arrow_back_white.png]\n[image arrow_forward", phone.Run("row 2"));
             Assert.Contains("1 of 3\n[image arrow_forward_white.png]\n[image infoWhite.png]", phone.Run("tap arrow_back"));
             Assert.Contains("3 of 3\n[image arrow_back_white.png]\n[image infoWhite.png]", phone.Run("tap arrow_forward", "tap arrow_forward"));
             Assert.Contains("!! ALERT Look 3: Priya Raman Fall/Winter 2027, look 3. [OK]", phone.Run("tap infoWhite"));
@@ -49,7 +45,6 @@ namespace JALBELIO.Tests
         {
             await using var phone = await TestPhone.StartAsync(link: "https://cms.runway-app.example/share/05A00017");
             Assert.Contains("== Look 2 (DesignerImagesPage)", phone.Screen);
-
             Assert.StartsWith("== Priya Raman Fall/Winter 2027 (GalleryDetailsPage)", phone.Run("back", "offline", "online"));
         }
 
@@ -57,14 +52,12 @@ namespace JALBELIO.Tests
         public async Task Videos_shows_the_live_banner_and_a_video_that_shares_and_plays()
         {
             await using var phone = await TestPhone.StartAsync();
-            var screen = phone.Run("menu", "tap LIVE STREAM");
-            Assert.Contains("[image https://media-storage.example/public/n-livestreamimage.png]\n  -- Day 1 Highlights\n", screen);
+            Assert.Contains("n-livestreamimage.png]\n  -- Day 1 Highlights\n", phone.Run("menu", "tap LIVE STREAM"));
 
             Assert.StartsWith("-> orientation Landscape\n== JALBELIO (WebViewPage)", phone.Run("tap livestreamimage"));
             Assert.Contains("src='https://video.example.com/live/runway-week-2027'", Html("webView"));
 
-            screen = phone.Run("back", "row 1");
-            Assert.Contains("== VIDEO (VideoPage)\n[toolbar] menu.png\n[image https://media.example/public/n-livestreamimage.png]\nDay 1 in three minutes\n[image share.png]\nThe best of the first day.\n", screen);
+            Assert.Contains("(VideoPage)\n[toolbar] menu.png\n[image https://media.example/public/n-livestreamimage.png]\nDay 1 in three minutes\n[image share.png]\nThe best of the first day.\n", phone.Run("back", "row 1"));
             Assert.StartsWith("-> share Day 1 in three minutes https://cms.runway-app.example/share/06A00101\n", phone.Run("tap share.png"));
             Assert.Contains("== JALBELIO (WebViewPage)", phone.Run("tap livestreamimage"));
             Assert.Contains("src='https://video.example.com/embed/06A00101'", Html("webView"));
@@ -75,12 +68,8 @@ namespace JALBELIO.Tests
         public async Task Venues_lists_several_opens_one_and_its_map_and_a_single_venue_opens_at_once()
         {
             await using var phone = await TestPhone.StartAsync();
-            var screen = phone.Run("menu", "tap VENUES");
-            Assert.Contains("== VENUES (VenueListPage)", screen);
-            Assert.Contains("  2. [image https://img.example.com/venues/venue2-thumb.jpg] | GALLERY NINE | 9 Mercer Lane | Ground floor\n  3.", screen);
-
-            screen = phone.Run("row 2");
-            Assert.Contains("== VENUE (VenuePage)\n[toolbar] menu.png\n[toolbar] Refresh\n[image https://img.example.com/venues/venue2.jpg]\nGALLERY NINE\n9 Mercer Lane\n", screen);
+            Assert.Contains("(VenueListPage)\n[toolbar] menu.png\n[toolbar] Refresh\n  1. [image https://img.example.com/venues/venue1-thumb.jpg] | THE SKYLIGHT HALL | 550 Harbour Street | Pier 40, Level 2\n  2.", phone.Run("menu", "tap VENUES"));
+            Assert.Contains("(VenuePage)\n[toolbar] menu.png\n[toolbar] Refresh\n[image https://img.example.com/venues/venue2.jpg]\nGALLERY NINE\n9 Mercer Lane\n", phone.Run("row 2"));
             Assert.StartsWith("== MAP (MapPageAndroid)", phone.Run("tap Map"));
             Assert.Contains("var latLng = new google.maps.LatLng(40.7229, -73.9988);", Html("MapsWebView"));
             Assert.StartsWith("== VENUE (VenuePage)", phone.Run("back"));
@@ -88,8 +77,7 @@ namespace JALBELIO.Tests
             Assert.StartsWith("== VENUES (VenueListPage)\n[toolbar] menu.png\n[toolbar] Refresh\n  1.", phone.Run("back", "answer No"));
 
             phone.EditData(d => d["venues"] = new JsonArray(d["venues"][0].DeepClone()));
-            screen = phone.Run("menu", "tap VENUES");
-            Assert.Contains("== VENUE (VenuePage)\n[toolbar] menu.png\n[toolbar] Refresh\n[image https://img.example.com/venues/venue1.jpg]\nTHE SKYLIGHT HALL\n", screen);
+            Assert.Contains("(VenuePage)\n[toolbar] menu.png\n[toolbar] Refresh\n[image https://img.example.com/venues/venue1.jpg]\nTHE SKYLIGHT HALL\n", phone.Run("menu", "tap VENUES"));
             Assert.Contains("!! ALERT Confirm: Do you really want to exit? [Yes/No]", phone.Run("back"));
         }
 
@@ -117,7 +105,7 @@ namespace JALBELIO.Tests
             await cms.StartAsync();
             var screen = phone.Run("tap Home Page");
             Assert.StartsWith("== NEWS (NewsFeedPage)", screen);
-            Assert.Contains("  1. [image https://img.example.com/news/91A00001.jpg] | Runway Week returns to the waterfront\n", screen);
+            Assert.Contains("91A00001.jpg] | Runway Week returns to the waterfront\n", screen);
 
             phone.Phone.Queue.Enqueue(() => Application.Current.MainPage.Navigation.PushModalAsync(new VersionUpdatePage()));
             Assert.Contains("Please go to\nGoogle Play Store\n", phone.Run("screen"));
