@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using ELBERO.JALBELIO;
 using ELBERO.JALBELIO.Common;
 using ELBERO.JALBELIO.Helpers;
-using ELBERO.JALBELIO.Models;
 using ELBERO.JALBELIO.Services;
 using ErrorReportServer;
 using Microsoft.AspNetCore.Builder;
