@@ -67,6 +67,10 @@ namespace JALBELIO.Tests
             Phone.Stop();
             await Cms.StopAsync();
             await Cms.DisposeAsync();
+            // The app's pages listen through MessagingCenter, which holds them weakly: once
+            // collected, an app of an earlier test hears nothing of a later one.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             try
             {
                 Directory.Delete(Data, true);

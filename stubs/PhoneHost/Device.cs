@@ -55,6 +55,7 @@ namespace PhoneHost
 			DependencyService.RegisterSingleton<IYouTube>(new YouTube(this));
 
 			CrossSettings.Folder = data;
+			CrossConnectivity.Reset();
 			if (current == null)
 			{
 				CrossShare.Shared += message => current.Effect($"-> share {message.Title} {message.Url}");

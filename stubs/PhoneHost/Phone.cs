@@ -79,6 +79,13 @@ namespace PhoneHost
 			return OnUi(() =>
 			{
 				app = CreateApp(options);
+				// Android's platform drops the modal pages when the app sets a new MainPage.
+				app.PropertyChanged += (sender, e) =>
+				{
+					if (e.PropertyName == nameof(Application.MainPage))
+						while (app.NavigationProxy.ModalStack.Count > 0)
+							app.NavigationProxy.PopModalAsync(false);
+				};
 				app.SendStart();
 				Lifecycle();
 				Effect(Look().Text);

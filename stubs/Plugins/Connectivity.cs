@@ -25,7 +25,10 @@ namespace Plugin.Connectivity
 
     public static class CrossConnectivity
     {
-        public static IConnectivity Current { get; } = new NetworkState();
+        public static IConnectivity Current { get; private set; } = new NetworkState();
+
+        /// <summary>The state a new process starts with: online, and no app listening yet.</summary>
+        public static void Reset() => Current = new NetworkState();
 
         sealed class NetworkState : IConnectivity
         {
