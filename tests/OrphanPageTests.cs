@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using ELBERO.JALBELIO;
-using ELBERO.JALBELIO.Services;
 using ELBERO.JALBELIO.Views.JALBELIO;
 using ELBERO.JALBELIO.Views.JALBELIO.Templates;
 using Xamarin.Forms;
@@ -23,11 +22,8 @@ namespace JALBELIO.Tests
         static string Push(TestPhone phone, Func<Page> page) =>
             OnUi(phone, () => ((FlyoutPage)Application.Current.NavigationProxy.ModalStack.Last()).Detail.Navigation.PushAsync(page()));
 
-        /// <summary>
-        /// What the app does first on a connectivity change: it tells the pages. Sent here once, as the
-        /// host's offline/online reaches every App the test process has made.
-        /// </summary>
-        static string Reconnect(TestPhone phone) => OnUi(phone, () => new MessageServices().BroadcastNetworkStatus());
+        /// <summary>The network goes and comes back; the screen after it.</summary>
+        static string Reconnect(TestPhone phone) => phone.Run("offline", "online");
 
         /// <summary>Four more copies of the list's last item that matches, so the list runs past one page of six.</summary>
         static Action<JsonNode> FourMore(string list, Func<JsonNode, bool> match) => data =>
