@@ -221,9 +221,7 @@ namespace ELBERO.JALBELIO.Services
 
         public List<EventItem> GetEvents()
         {
-            return App.Database.GetLocalEvents()
-                .Select(e => e.EventItemJson.ToDeserializeObject<EventItem>())
-                .Ordered();
+            return ToEvents(App.Database.GetLocalEvents());
         }
 
         public List<EventItem> GetEvents(DateTime date)
@@ -251,10 +249,15 @@ namespace ELBERO.JALBELIO.Services
 
         public List<EventItem> GetMyEvents()
         {
-            return App.Database.GetLocalEvents()
-                .Where(e => e.IsMyShow)
-                .Select(e => e.EventItemJson.ToDeserializeObject<EventItem>())
-                .Ordered();
+            return ToEvents(App.Database.GetLocalEvents().Where(e => e.IsMyShow));
+        }
+
+        /// <summary>
+        /// The stored shows, read back from their JSON, in time order.
+        /// </summary>
+        private static List<EventItem> ToEvents(IEnumerable<EventItemLocal> localEvents)
+        {
+            return localEvents.Select(e => e.EventItemJson.ToDeserializeObject<EventItem>()).Ordered();
         }
 
         public List<EventItem> GetDesignerEvents(string designerCode)
