@@ -177,7 +177,8 @@ namespace JALBELIO.Tests
             try
             {
                 Assert.Contains("!! ALERT Confirm: Do you really want to exit? [Yes/No]", phone.Run("back"));
-                var stayed = phone.Run("answer No");
+                // Back on the open alert dismisses it as No does, and opens no second one.
+                var stayed = phone.Run("back");
                 Assert.StartsWith("== NEWS (NewsFeedPage)", stayed);
                 Assert.DoesNotContain("ALERT", stayed);
 

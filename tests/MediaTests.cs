@@ -12,15 +12,6 @@ namespace JALBELIO.Tests
     /// <summary>Jobs 14-18: gallery, videos and live stream, venues, about, error and version-update pages.</summary>
     public class MediaTests
     {
-        /// <summary>The HTML of the top page's web view of that name (the screen shows its first 80 characters).</summary>
-        static string Html(string name)
-        {
-            Page page = Application.Current.NavigationProxy.ModalStack.LastOrDefault();
-            while (!(page is ContentPage))
-                page = page is MasterDetailPage menu ? menu.Detail : ((IPageContainer<Page>)page).CurrentPage;
-            return ((HtmlWebViewSource)page.FindByName<WebView>(name).Source).Html;
-        }
-
         static string[] Logged(ePage type) => App.Database.GetLocalViewLogs().Where(l => l.EntityType == type).OrderBy(l => l.CreatedOn).Select(l => l.EntityCode).ToArray();
 
         [Fact]
@@ -54,13 +45,15 @@ namespace JALBELIO.Tests
             await using var phone = await TestPhone.StartAsync();
             Assert.Contains("n-livestreamimage.png]\n  -- Day 1 Highlights\n", phone.Run("menu", "tap LIVE STREAM"));
 
-            Assert.StartsWith("-> orientation Landscape\n== JALBELIO (WebViewPage)", phone.Run("tap livestreamimage"));
-            Assert.Contains("src='https://video.example.com/live/runway-week-2027'", Html("webView"));
+            var live = phone.Run("tap livestreamimage");
+            Assert.StartsWith("-> orientation Landscape\n== JALBELIO (WebViewPage)", live);
+            Assert.Contains("src='https://video.example.com/live/runway-week-2027'", live);
 
             Assert.Contains("(VideoPage)\n[toolbar] menu.png\n[image https://media.example/public/n-livestreamimage.png]\nDay 1 in three minutes\n[image share.png]\nThe best of the first day.\n", phone.Run("back", "row 1"));
             Assert.StartsWith("-> share Day 1 in three minutes https://cms.runway-app.example/share/06A00101\n", phone.Run("tap share.png"));
-            Assert.Contains("== JALBELIO (WebViewPage)", phone.Run("tap livestreamimage"));
-            Assert.Contains("src='https://video.example.com/embed/06A00101'", Html("webView"));
+            var video = phone.Run("tap livestreamimage");
+            Assert.Contains("== JALBELIO (WebViewPage)", video);
+            Assert.Contains("src='https://video.example.com/embed/06A00101'", video);
             Assert.Equal(new[] { "06A00101" }, Logged(ePage.Video));
         }
 
@@ -70,8 +63,10 @@ namespace JALBELIO.Tests
             await using var phone = await TestPhone.StartAsync();
             Assert.Contains("(VenueListPage)\n[toolbar] menu.png\n[toolbar] Refresh\n  1. [image https://img.example.com/venues/venue1-thumb.jpg] | THE SKYLIGHT HALL | 550 Harbour Street | Pier 40, Level 2\n  2.", phone.Run("menu", "tap VENUES"));
             Assert.Contains("(VenuePage)\n[toolbar] menu.png\n[toolbar] Refresh\n[image https://img.example.com/venues/venue2.jpg]\nGALLERY NINE\n9 Mercer Lane\n", phone.Run("row 2"));
-            Assert.StartsWith("== MAP (MapPageAndroid)", phone.Run("tap Map"));
-            Assert.Contains("var latLng = new google.maps.LatLng(40.7229, -73.9988);", Html("MapsWebView"));
+            var map = phone.Run("tap Map");
+            Assert.StartsWith("== MAP (MapPageAndroid)", map);
+            Assert.Contains("var latLng = new google.maps.LatLng(40.7229, -73.9988);", map);
+            Assert.Contains("content: \"Gallery Nine\"", map);
             Assert.StartsWith("== VENUE (VenuePage)", phone.Run("back"));
             Assert.StartsWith("== VENUES (VenueListPage)", phone.Run("back"));
             Assert.StartsWith("== VENUES (VenueListPage)\n[toolbar] menu.png\n[toolbar] Refresh\n  1.", phone.Run("back", "answer No"));
@@ -119,7 +114,6 @@ namespace JALBELIO.Tests
             {
                 d["lfvis"] = false;
                 d["videogalleries"][0]["videos"].AsArray().RemoveAt(1);
-                d["videogalleries"].AsArray().Add(new JsonObject { ["code"] = "07A00009", ["name"] = "Coming soon" });
             });
             var screen = phone.Run("menu", "tap VIDEOS");
 

@@ -279,12 +279,18 @@ namespace PhoneHost
 
 		#region Commands
 
-		/// <summary>Hardware back: closes an open side menu, else the top page handles it or is popped; at the root the app closes.</summary>
+		/// <summary>Hardware back: dismisses an open alert as its cancel button would, else closes an open side menu, else the top page handles it or is popped; at the root the app closes.</summary>
 		void Back()
 		{
+			var alert = alerts.LastOrDefault();
 			var menu = Visible().OfType<MasterDetailPage>().LastOrDefault();
 			var modal = app.NavigationProxy.ModalStack.LastOrDefault();
-			if (menu != null && menu.IsPresented)
+			if (alert != null)
+			{
+				alerts.Remove(alert);
+				alert.SetResult(false);
+			}
+			else if (menu != null && menu.IsPresented)
 				menu.IsPresented = false;
 			else if (modal != null)
 			{
@@ -586,7 +592,7 @@ namespace PhoneHost
 			switch (source)
 			{
 				case UrlWebViewSource url: return url.Url;
-				case HtmlWebViewSource html: return new string((html.Html ?? "").Take(80).ToArray());
+				case HtmlWebViewSource html: return string.Join(" ", (html.Html ?? "").Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()));
 				default: return "";
 			}
 		}

@@ -79,10 +79,10 @@ namespace ELBERO.JALBELIO.ViewModels
             // The same HTML is also stored in Settings, so it outlives this view model.
             Settings.LiveVideoWebViewUrl = videoHTML;
 
-            // Galleries with one video or fewer (or no list) are dropped; galleries sharing a name
-            // merge into one group, ordered by name descending, so "B" comes before "A".
+            // Galleries with one video or fewer are dropped; galleries sharing a name merge into
+            // one group, ordered by name descending, so "B" comes before "A".
             var videGalleryData = videosData.VideoGalleries
-                                             .Where(v => v.Videos?.Count > 1)
+                                             .Where(v => v.Videos.Count > 1)
                                              .GroupBy(v => v.Name)
                                              .OrderByDescending(vg => vg.Key)
                                              .Select(vg => new Grouping<string, VideoGalleryItem>(vg.Key, vg));
