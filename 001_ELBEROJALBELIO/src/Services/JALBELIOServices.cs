@@ -262,7 +262,7 @@ namespace ELBERO.JALBELIO.Services
 
         public List<EventItem> GetDesignerEvents(string designerCode)
         {
-            return GetEvents().Where(e => e.DesignerCode == designerCode).OrderBy(e => e.TimeStart).ToList();
+            return GetEvents().Where(e => e.DesignerCode == designerCode).ToList();
         }
 
         public EventItem GetEvent(string code)
