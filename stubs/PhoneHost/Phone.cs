@@ -557,22 +557,26 @@ namespace PhoneHost
 			return texts;
 		}
 
+		/// <summary>The tap of the element's own tap gesture, if it has one (sender: the element).</summary>
+		static Action OwnTap(Element element)
+		{
+			if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
+				return () => tap.SendTapped(view);
+			return null;
+		}
+
 		/// <summary>The tap of the nearest tap gesture on the element or its parents (sender: the view that has it).</summary>
 		static Action Tap(Element element)
 		{
 			for (var e = element; e != null && !(e is Page) && !(e is Cell); e = e.Parent)
-				if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
-					return () => tap.SendTapped(view);
+				if (OwnTap(e) is Action tap)
+					return tap;
 			return null;
 		}
 
 		/// <summary>The first tap gesture in the element's tree (a grid cell's image, a strip item).</summary>
-		static Action FirstTap(Element element)
-		{
-			if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
-				return () => tap.SendTapped(view);
-			return ((IElementController)element).LogicalChildren.Select(FirstTap).FirstOrDefault(t => t != null);
-		}
+		static Action FirstTap(Element element) =>
+			OwnTap(element) ?? ((IElementController)element).LogicalChildren.Select(FirstTap).FirstOrDefault(t => t != null);
 
 		static string Prefixed(string text) => string.IsNullOrEmpty(text) ? "" : " " + text;
 
