@@ -25,6 +25,13 @@ namespace JALBELIO.Tests
         /// <summary>The network goes and comes back; the screen after it.</summary>
         static string Reconnect(TestPhone phone) => phone.Run("offline", "online");
 
+        /// <summary>The screen's rows end at row last.</summary>
+        static void RowsEndAt(string screen, int last)
+        {
+            Assert.Contains($"  {last}. ", screen);
+            Assert.DoesNotContain($"  {last + 1}. ", screen);
+        }
+
         /// <summary>Four more copies of the list's last item that matches, so the list runs past one page of six.</summary>
         static Action<JsonNode> FourMore(string list, Func<JsonNode, bool> match) => data =>
         {
@@ -42,12 +49,10 @@ namespace JALBELIO.Tests
             var screen = Push(phone, () => new SocialPage());
             Assert.Contains("== SOCIAL (SocialPage)", screen);
             Assert.Contains("  1. [image https://img.example.com/social/avatars/okoyestudio.jpg] | Okoye Studio | [image https://img.example.com/social/C1x7Qk2LmNa.jpg]", screen);
-            Assert.Contains("  6. ", screen);
-            Assert.DoesNotContain("  7. ", screen);
+            RowsEndAt(screen, 6);
             Assert.Contains("  7. [image https://img.example.com/social/avatars/hanamori.jpg] | Hana Mori", phone.Run("more"));
             screen = Reconnect(phone);
-            Assert.Contains("  6. ", screen);
-            Assert.DoesNotContain("  7. ", screen);
+            RowsEndAt(screen, 6);
 
             Assert.StartsWith("-> open https://www.instagram.com/p/C1x7Qk2LmNa/\n== SOCIAL (SocialPage)", phone.Run("row 1"));
             screen = phone.Run("row 2");
@@ -62,12 +67,10 @@ namespace JALBELIO.Tests
 
             var screen = Push(phone, () => new ArticlesPage());
             Assert.Contains("  1. [image https://img.example.com/articles/03A00001.jpg] | How a runway show is made | From casting to the final walk. | 11-Dec-2026", screen);
-            Assert.Contains("  6. ", screen);
-            Assert.DoesNotContain("  7. ", screen);
+            RowsEndAt(screen, 6);
             Assert.Contains("  7. [image https://img.example.com/articles/03A00003.jpg]", phone.Run("more"));
             screen = Reconnect(phone);
-            Assert.Contains("  6. ", screen);
-            Assert.DoesNotContain("  7. ", screen);
+            RowsEndAt(screen, 6);
 
             Assert.StartsWith("-> open https://www.runway-app.example/articles/03A00002\n", phone.Run("row 2"));
             Assert.Contains(App.Database.GetLocalViewLogs(), v => v.EntityCode == "03A00002");
@@ -81,11 +84,9 @@ namespace JALBELIO.Tests
             Push(phone, () => new ArticleSocialPage());
             var screen = phone.Run("wait 1");
             Assert.Contains("  1. Mara Velasquez Fall/Winter 2027 | Sculpted wool and hand-dyed silk in a palette of rust and slate.", screen);
-            Assert.Contains("  6. ", screen);
-            Assert.DoesNotContain("  7. ", screen);
+            RowsEndAt(screen, 6);
             screen = phone.Run("more", "wait 1");
-            Assert.Contains("  11. ", screen);
-            Assert.DoesNotContain("  12. ", screen);
+            RowsEndAt(screen, 11);
         }
 
         [Fact]

@@ -50,8 +50,6 @@ namespace JALBELIO.Tests
             return phone;
         }
 
-        public string Run(string command) => Phone.Run(command);
-
         /// <summary>Runs the commands one after another; answers what the last one printed.</summary>
         public string Run(params string[] commands) => commands.Select(Phone.Run).ToList().Last();
 
