@@ -33,7 +33,8 @@ namespace PelriVan
             }
             catch (HttpRequestException reqEx)
             {
-                // Transport failures are reported as 500, since no real status is available here.
+                // Transport failures and error statuses are reported as 500, since no real status
+                // is available here; the description names the status the server answered.
                 result.HttpStatusCode = 500;
                 result.HttpStatusDescription = Utilities.GetExceptionDetails(reqEx);
             }
@@ -58,8 +59,9 @@ namespace PelriVan
                 var uri = ComposeApiUrl(pelriVanRequest);
                 var content = new StringContent(serializedEntity, Encoding.UTF8, "application/json");
                 var result = await httpClient.PostAsync(uri, content);
-                // The response body is returned as the reference number whatever the HTTP status;
-                // the status itself is not checked.
+                // An error status throws HttpRequestException; only a success body is returned as
+                // the reference number.
+                result.EnsureSuccessStatusCode();
                 return await result.Content.ReadAsStringAsync();
             }
         }

@@ -128,9 +128,9 @@ namespace PelriVan
 
         private Dictionary<string, string> GetAllCustomValue(Dictionary<string, string> customValues)
         {
-            // The subclass dictionary is added to directly, so a per-call key that repeats one of
-            // its keys makes Add throw ArgumentException.
-            Dictionary<string, string> allCustomValues = GetCustomValue();
+            // A copy of the subclass dictionary, so one it keeps is never changed; a per-call value
+            // replaces the subclass value of the same key.
+            Dictionary<string, string> allCustomValues = GetCustomValue()?.ToDictionary(i => i.Key, i => i.Value);
             if (allCustomValues == null)
                 allCustomValues = new Dictionary<string, string>();
 
@@ -139,7 +139,7 @@ namespace PelriVan
                 // Null per-call values are skipped; a null customValues argument adds nothing.
                 foreach (KeyValuePair<string, string> pair in customValues.Where(i => i.Value != null))
                 {
-                    allCustomValues.Add(pair.Key, pair.Value);
+                    allCustomValues[pair.Key] = pair.Value;
                 }
             }
             
