@@ -1,8 +1,10 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using ELBERO.JALBELIO;
 using ELBERO.JALBELIO.Common;
@@ -51,12 +53,16 @@ namespace JALBELIO.Tests
             foreach (var (code, page, type) in links)
             {
                 var before = App.Database.GetLocalViewLogs().Select(l => l.Id).ToList();
+                var synced = App.Database.GetDataSyncDetails().LastUpdateDateTime;
                 var restart = new Phone();
                 var screen = restart.Start(new PhoneOptions { Api = phone.Cms.Urls.First(), Data = Path.Combine(phone.Data, "phone"), Link = CommonFunctions.GetDeepLinkUrl(code) });
                 restart.Stop();
                 var logged = App.Database.GetLocalViewLogs().Where(l => !before.Contains(l.Id) && l.EntityType != ePage.ApplicationLaunch).ToList();
 
                 Assert.Contains(page, screen.Substring(screen.LastIndexOf("== ")));
+                // DESIGNERS, covered by the show's page at once, does not sync behind it.
+                if (type == ePage.Designer)
+                    Assert.Equal(synced, App.Database.GetDataSyncDetails().LastUpdateDateTime);
                 if (type == ePage.NotSet)
                     Assert.Empty(logged);
                 else
@@ -70,7 +76,8 @@ namespace JALBELIO.Tests
             await using var phone = await TestPhone.StartAsync(CommonFunctions.GetDeepLinkUrl("01A00001"));
             var logged = App.Database.GetLocalViewLogs().Select(l => l.Id.ToString()).ToList();
 
-            phone.Run("wait 61");
+            // Asleep and back within the minute: still one loop.
+            Assert.Single(Regex.Matches(phone.ServerLines("sleep", "resume", "wait 61"), "GET /api/connectwithbase/"));
 
             var device = phone.Devices.Values.Single();
             Assert.Subset(device.ViewLogs.Select(v => (string)v["id"]).ToHashSet(), logged.ToHashSet());
@@ -109,6 +116,9 @@ namespace JALBELIO.Tests
             Assert.Empty(App.Database.GetLocalEvents());
             Assert.Null(App.Database.GetDataSyncDetails());
             Assert.Equal(key, Settings.DeviceKey);
+            // Offline before the next sync, the footer has no time to show.
+            Assert.Contains("offline mode.   last sync: \n", phone.Run("offline", "menu", "tap DESIGNERS"));
+            phone.Run("online");
 
             phone.EditData(d => d["minversion"] = "9.0");
             Assert.False(Handshake(phone));
@@ -137,6 +147,20 @@ namespace JALBELIO.Tests
             Assert.Contains("LINDQVIST & ROE RESORT", screen);
             Assert.Contains("HANA MORI FALL/WINTER 2027", screen);
             Assert.True(App.Database.GetLocalEvent("02A00003").IsMyShow);
+
+            // A phone whose calendar is not the Gregorian one asks for the same day.
+            phone.EditData(d => d["events"].AsArray().Single(e => (string)e["code"] == "02A00004")["updated"] = today);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                screen = phone.Run("tap Refresh");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Contains("HANA MORI RESORT", screen);
         }
 
         [Fact]

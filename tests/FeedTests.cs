@@ -4,6 +4,8 @@ using System.Threading.Tasks;
 using ELBERO.JALBELIO;
 using ELBERO.JALBELIO.Common;
 using ELBERO.JALBELIO.Helpers;
+using ELBERO.JALBELIO.ViewModels;
+using Xamarin.Forms;
 using Xunit;
 
 namespace JALBELIO.Tests
@@ -31,6 +33,15 @@ namespace JALBELIO.Tests
             Assert.Contains("  8. [image https://img.example.com/news/93A00002.jpg] | Building the Skylight runway", phone.Run("more"));
             Assert.DoesNotContain("  9. ", phone.Run("more"));
             Assert.DoesNotContain("  7. ", phone.Run("tap Refresh"));
+            // The list's end showing while the first page still loads asks for no second page.
+            var feed = (NewsFeedPageViewModel)((TabbedPage)((NavigationPage)((FlyoutPage)Application.Current.NavigationProxy.ModalStack.Last()).Detail).CurrentPage).CurrentPage.BindingContext;
+            phone.Phone.Queue.Enqueue(() =>
+            {
+                feed.RefreshPageCommand.Execute(null);
+                feed.LoadDetailsCommand.Execute(null);
+            });
+            Assert.DoesNotContain("  7. ", phone.Run("screen"));
+            Assert.Contains("  8. ", phone.Run("more"));
 
             Assert.Contains("== NEWS (ArticleDetailsPage)\n[toolbar] menu.png\n[image https://img.example.com/news/91A00001.jpg]\nRunway Week returns to the waterfront\n13-Dec-2026\nJo Whitaker\nRunway Week returns to the Skylight Hall"
                 + " on Pier 40 with twelve shows over three days. Gallery Nine and Varick Studios host the smaller shows and presentations.\n"

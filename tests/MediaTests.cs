@@ -1,8 +1,10 @@
+using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using ELBERO.JALBELIO;
 using ELBERO.JALBELIO.Common;
+using ELBERO.JALBELIO.Services;
 using ELBERO.JALBELIO.Views.Common;
 using Xamarin.Forms;
 using Xunit;
@@ -18,6 +20,8 @@ namespace JALBELIO.Tests
         public async Task Gallery_opens_a_gallery_and_its_photos_in_the_viewer()
         {
             await using var phone = await TestPhone.StartAsync();
+            // A tap whose action failed leaves later taps working.
+            await Assert.ThrowsAsync<InvalidOperationException>(() => CommonServices.ExecuteTapGestureAsync(() => throw new InvalidOperationException()));
             Assert.Contains("  1. [image https://img.example.com/galleries/04A00008.jpg] | Priya Raman Fall/Winter 2027\n  2.", phone.Run("menu", "tap GALLERY"));
 
             Assert.Contains("(GalleryDetailsPage)\n[toolbar] menu.png\n  1. [image https://img.example.com/photos/05A00016-thumb.jpg]\n  2.", phone.Run("row 1"));
@@ -71,9 +75,15 @@ namespace JALBELIO.Tests
             Assert.StartsWith("== VENUES (VenueListPage)", phone.Run("back"));
             Assert.StartsWith("== VENUES (VenueListPage)\n[toolbar] menu.png\n[toolbar] Refresh\n  1.", phone.Run("back", "answer No"));
 
-            phone.EditData(d => d["venues"] = new JsonArray(d["venues"][0].DeepClone()));
-            Assert.Contains("(VenuePage)\n[toolbar] menu.png\n[toolbar] Refresh\n[image https://img.example.com/venues/venue1.jpg]\nTHE SKYLIGHT HALL\n", phone.Run("menu", "tap VENUES"));
-            Assert.Contains("!! ALERT Confirm: Do you really want to exit? [Yes/No]", phone.Run("back"));
+            phone.EditData(d =>
+            {
+                d["venues"] = new JsonArray(d["venues"][0].DeepClone());
+                d["venues"][0]["name"] = "The Skylight Hall <North>";
+            });
+            Assert.Contains("(VenuePage)\n[toolbar] menu.png\n[toolbar] Refresh\n[image https://img.example.com/venues/venue1.jpg]\nTHE SKYLIGHT HALL <NORTH>\n", phone.Run("menu", "tap VENUES"));
+            // The name is text in the map's info window, not markup.
+            Assert.Contains("content: \"The Skylight Hall &lt;North&gt;\"", phone.Run("tap Map"));
+            Assert.Contains("!! ALERT Confirm: Do you really want to exit? [Yes/No]", phone.Run("back", "back"));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using ELBERO.JALBELIO;
+using ELBERO.JALBELIO.ViewModels;
 using ELBERO.JALBELIO.Views.JALBELIO;
 using ELBERO.JALBELIO.Views.JALBELIO.Templates;
 using Xamarin.Forms;
@@ -46,13 +47,21 @@ namespace JALBELIO.Tests
         {
             await using var phone = await TestPhone.StartAsync(editData: FourMore("news", n => n["socialpost"] != null));
 
-            var screen = Push(phone, () => new SocialPage());
+            SocialPage page = null;
+            var screen = Push(phone, () => page = new SocialPage());
             Assert.Contains("== SOCIAL (SocialPage)", screen);
             Assert.Contains("  1. [image https://img.example.com/social/avatars/okoyestudio.jpg] | Okoye Studio | [image https://img.example.com/social/C1x7Qk2LmNa.jpg]", screen);
             RowsEndAt(screen, 6);
             Assert.Contains("  7. [image https://img.example.com/social/avatars/hanamori.jpg] | Hana Mori", phone.Run("more"));
             screen = Reconnect(phone);
             RowsEndAt(screen, 6);
+            // The list's end showing while the first page still loads asks for no second page.
+            var social = (NewSocialVM)page.BindingContext;
+            RowsEndAt(OnUi(phone, () =>
+            {
+                social.RefreshPageCommand.Execute(null);
+                social.LoadDetailsCommand.Execute(null);
+            }), 6);
 
             Assert.StartsWith("-> open https://www.instagram.com/p/C1x7Qk2LmNa/\n== SOCIAL (SocialPage)", phone.Run("row 1"));
             screen = phone.Run("row 2");
@@ -65,12 +74,20 @@ namespace JALBELIO.Tests
         {
             await using var phone = await TestPhone.StartAsync(editData: FourMore("articles", a => true));
 
-            var screen = Push(phone, () => new ArticlesPage());
+            ArticlesPage page = null;
+            var screen = Push(phone, () => page = new ArticlesPage());
             Assert.Contains("  1. [image https://img.example.com/articles/03A00001.jpg] | How a runway show is made | From casting to the final walk. | 11-Dec-2026", screen);
             RowsEndAt(screen, 6);
             Assert.Contains("  7. [image https://img.example.com/articles/03A00003.jpg]", phone.Run("more"));
             screen = Reconnect(phone);
             RowsEndAt(screen, 6);
+            // The list's end showing while the first page still loads asks for no second page.
+            var articles = (ArticlesPageViewModel)page.BindingContext;
+            RowsEndAt(OnUi(phone, () =>
+            {
+                articles.RefreshPageCommand.Execute(null);
+                articles.LoadDetailsCommand.Execute(null);
+            }), 6);
 
             Assert.StartsWith("-> open https://www.runway-app.example/articles/03A00002\n", phone.Run("row 2"));
             Assert.Contains(App.Database.GetLocalViewLogs(), v => v.EntityCode == "03A00002");

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using ELBERO.JALBELIO;
+using ELBERO.JALBELIO.Common;
 using ELBERO.JALBELIO.Helpers;
 using ELBERO.JALBELIO.Models;
 using ELBERO.JALBELIO.Services;
@@ -52,6 +54,10 @@ namespace JALBELIO.Tests
             Assert.Equal(11, Shows(phone.Run("menu", "tap DESIGNERS")).Split(' ').Length);
             Assert.Equal("02A00004", Shows(phone.Run("type MORI")));
             Assert.Contains("== DESIGNER (DesignerPage)", phone.Run("row 1"));
+
+            // Back within the minute: one sync a minute still, not one for each time the page showed.
+            phone.Run("back");
+            Assert.Single(Regex.Matches(phone.ServerLines("wait 62"), "GET /api/schedule/"));
         }
 
         [Fact]
@@ -77,6 +83,16 @@ namespace JALBELIO.Tests
 
             // A show with neither gallery nor video has the ABOUT tab alone.
             Assert.Contains("+ ADD TO MY SHOWS   \nABOUT \nNordic knitwear", phone.Run("back", "row 3"));
+
+            // A refresh that drops the open show from the schedule keeps its page.
+            phone.EditData(d =>
+            {
+                var show = d["events"].AsArray().First(e => (string)e["code"] == "02A00003");
+                show["active"] = false;
+                show["updated"] = DateTime.UtcNow.ToString("yyyy-MM-dd");
+            });
+            Assert.Contains("+ ADD TO MY SHOWS   \nABOUT \nNordic knitwear", phone.Run("tap Refresh"));
+            Assert.Null(services.GetLocalEvent("02A00003"));
         }
 
         [Fact]
@@ -95,6 +111,25 @@ namespace JALBELIO.Tests
             Assert.Equal("02A00001 02A00005", Shows(offline));
             Assert.Contains("offline mode.", offline);
             Assert.Contains("MARA VELASQUEZ FALL/WINTER 2027", opened);
+
+            // Today's show is the one on the phone's date, also where that is not UTC's date.
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", DateTime.UtcNow.Hour < 12 ? "Etc/GMT+12" : "Etc/GMT-14");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var show = App.Database.GetLocalEvent("02A00005");
+                var item = show.EventItemJson.ToDeserializeObject<EventItem>();
+                item.TimeStart = DateTime.Today.AddHours(10);
+                show.EventItemJson = item.ToSerializeObject();
+                App.Database.UpdateLocalEvent(show);
+                Assert.Equal("02A00005", new MyShowsPageViewModel(null).TodayShow?.ScheduleItemLocal.Code);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Fact]

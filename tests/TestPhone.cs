@@ -53,6 +53,23 @@ namespace JALBELIO.Tests
         /// <summary>Runs the commands one after another; answers what the last one printed.</summary>
         public string Run(params string[] commands) => commands.Select(Phone.Run).ToList().Last();
 
+        /// <summary>Runs the commands; answers the lines the servers printed meanwhile (CmsServer: one a request).</summary>
+        public string ServerLines(params string[] commands)
+        {
+            var console = Console.Out;
+            var lines = new StringWriter();
+            Console.SetOut(lines);
+            try
+            {
+                Run(commands);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return lines.ToString();
+        }
+
         public void EditData(Action<JsonNode> edit)
         {
             var json = JsonNode.Parse(File.ReadAllText(DataFile));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using ELBERO.JALBELIO.Interfaces;
 using ELBERO.JALBELIO.Models;
@@ -66,8 +67,9 @@ namespace ELBERO.JALBELIO.Repository
         public async Task<RequestResult<List<EventItem>>> GetScheduleAsync(string deviceKey, DateTime pivot)
         {
             // The pivot is sent as a date only, so its time of day is dropped: a pivot of 18:30 on
-            // some day asks for that calendar day.
-            var url = $"/api/schedule/?pivot={pivot:yyyy-MM-dd}";
+            // some day asks for that calendar day. The invariant culture keeps it a Gregorian date
+            // whatever the device's calendar.
+            var url = $"/api/schedule/?pivot={pivot.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)}";
             var result = await CheckGetAndParseDataAsync<List<EventItem>>(deviceKey, url);
             return result;
         }

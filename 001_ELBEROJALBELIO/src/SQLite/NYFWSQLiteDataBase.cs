@@ -92,7 +92,10 @@ namespace ELBERO.JALBELIO.SQLite
 
         public void DeleteAllEvents()
         {
-            db.DeleteAll<EventItemLocal>();
+            lock (Locker)
+            {
+                db.DeleteAll<EventItemLocal>();
+            }
         }
 
         /// <summary>

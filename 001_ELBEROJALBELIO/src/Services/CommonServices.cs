@@ -242,7 +242,7 @@ namespace ELBERO.JALBELIO.Services
         {
             if (NetworkConnectivity.IsConnected())
             {
-                await networkAction?.Invoke();
+                await (networkAction?.Invoke() ?? Task.CompletedTask);
             }
             else
             {
@@ -376,12 +376,17 @@ namespace ELBERO.JALBELIO.Services
                 return;
             }
 
-            // If the action throws, the flag stays true and every later tap is ignored.
+            // Cleared in finally, so an action that throws does not leave every later tap ignored.
             isNotTapped = true;
 
-            await action?.Invoke();
-
-            isNotTapped = false;
+            try
+            {
+                await action?.Invoke();
+            }
+            finally
+            {
+                isNotTapped = false;
+            }
         }
 
         /// <summary>

@@ -175,9 +175,9 @@ namespace ELBERO.JALBELIO.Services
 
         public void SubscribeVideoUrlChanges(Action<string> action)
         {
-            // This untyped unsubscribe does not remove the Action<string> handler registered on
-            // the next line, so repeated calls add duplicates.
-            UnsubscribeMessageServices(Constants.VideoUrlChangeKey);
+            // The typed unsubscribe is needed here because the handler takes a string; an untyped
+            // unsubscribe would leave the old one registered.
+            UnsubscribeMessageServices<string>(Constants.VideoUrlChangeKey);
             SubscribeMessageServices(Constants.VideoUrlChangeKey, action);
         }
 

@@ -111,6 +111,12 @@ namespace ELBERO.JALBELIO.ViewModels
 		}
 
 		async Task LoadMoreDetailsAsync ( ) {
+			// Ignored while a first load or a load-more is running and after the last page, so
+			// each page is fetched once and in order.
+			if (IsBusy || IsLoadMore || !HasMoreItems) {
+				return;
+			}
+
 			// Page numbers start at 1 after Initialize, so the first load-more requests page 2.
 			PageIndex++;
 			IsLoadMore = true;

@@ -168,12 +168,17 @@ namespace ELBERO.JALBELIO.ViewModels
             IsLeftArrowVisible = false;
             IsRightArrowVisible = false;
             Title = currentImage.Name;
+            Description = currentImage.Description;
             // The info icon shows only when a description exists; an empty string still counts as
             // present.
             IsInfoIconVisible = currentImage.Description != null;
             ImageSource = currentImage.CoverImageUrl;
             Position = string.Empty;
             ImageSource = currentImage.CoverImageUrl;
+            // As for every gallery image: the code (which sharing links to) and id, then the view log.
+            CurrentImageCode = currentImage.Code;
+            CurrentImageId = currentImage.Id;
+            JALBELIOServices.InsertViewLogExLocally(ePage.Photo, CurrentImageCode, null);
         }
 
         private void OnPreviousClick()

@@ -256,15 +256,14 @@ namespace ELBERO.JALBELIO.ViewModels
 		{
 			if (videos != null && videos.Any())
 			{
-				// Sets the backing field directly, so no change notification is raised for
-				// IsVideoGallery, and it is never set back to false on a later empty load.
-				isVideoGallery = true;
+				IsVideoGallery = true;
 				VideoGalleryDetails.ReplaceRange(videos);
 				IsVideoGalleryVisible = true;
 				VideoGalleryLabelColour = Color.Gray;
 			}
 			else
 			{
+				IsVideoGallery = false;
 				IsVideoGalleryVisible = false;
 				VideoGalleryLabelColour = Color.White;
 			}
@@ -282,8 +281,7 @@ namespace ELBERO.JALBELIO.ViewModels
 			
 			if (photoGalleries != null && photoGalleries.Any())
 			{
-				// Like isVideoGallery, set without notification and never cleared.
-				isPhotoGallery = true;
+				IsPhotoGallery = true;
 				IsGalleryVisible = true;
 				GalleryLabelColour = Color.Black;
 				PhotoGalleryDetail latestGalleryDetail = photoGalleries.First();
@@ -297,7 +295,10 @@ namespace ELBERO.JALBELIO.ViewModels
 			else
 			{
 				// With no galleries, the About section becomes the visible, highlighted tab
-				// instead.
+				// instead, and no past collections are left from an earlier load.
+				IsPhotoGallery = false;
+				IsPastCollectionsVisible = false;
+				PastCollectionPhotoGalleryDetails.Clear();
 				IsAboutVisible = true;
 				AboutLabelColour = Color.Black;
 			}
@@ -361,18 +362,25 @@ namespace ELBERO.JALBELIO.ViewModels
 		private Command refreshPageCommand;
 
 		/// <summary>
-		/// IsBusy is cleared only on success; if the sync throws, it stays true and the details are
-		/// not reloaded.
+		/// As every load does, a failure (such as a show the sync removed) is reported and ends the
+		/// busy state; the page keeps what it showed.
 		/// </summary>
 		private async Task OnRefreshPageContentAsync()
 		{
 			IsBusy = true;
-			await jalbelioServices.SyncScheduleItemsFromServerAsync("DesignerPageViewModel");
-			GetAndSetScheduleItemDetails();
-			IsRefreshed = true;
-			// Notifies other listeners through the designer tab key after the page data has been
-			// reloaded.
-			msgServices.Send(Constants.DesignerTabKey);
+			try
+			{
+				await jalbelioServices.SyncScheduleItemsFromServerAsync("DesignerPageViewModel");
+				GetAndSetScheduleItemDetails();
+				IsRefreshed = true;
+				// Notifies other listeners through the designer tab key after the page data has been
+				// reloaded.
+				msgServices.Send(Constants.DesignerTabKey);
+			}
+			catch (Exception exception)
+			{
+				await CommonServices.CaptureExceptionToPelriVanAsync(exception, "DesignerPageViewModel");
+			}
 			IsBusy = false;
 		}
 	}

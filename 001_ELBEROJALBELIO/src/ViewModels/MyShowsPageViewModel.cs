@@ -52,9 +52,9 @@ namespace ELBERO.JALBELIO.ViewModels{
             // ReplaceRange swaps all groups at once, so calling Initialize again rebuilds rather
             // than appends.
             GroupSchedule.ReplaceRange(tempGroupNEW);
-			// Compares the event's local start date with the UTC date, so near midnight "today"
-			// can differ from the device's day; null when nothing falls on it.
-			TodayShow = IndexData.FirstOrDefault(x => x.ScheduleItemLocal.TimeStart.Date == DateTime.UtcNow.Date);
+			// Compares the event's local start date with the device's date; null when nothing falls
+			// on it.
+			TodayShow = IndexData.FirstOrDefault(x => x.ScheduleItemLocal.TimeStart.Date == DateTime.Today);
         }
 
     }

@@ -114,6 +114,12 @@ namespace ELBERO.JALBELIO.ViewModels
 
 		private async Task LoadMoreDetailsAsync()
         {
+			// Ignored while an initial load or a load-more is running and after the last page, so
+			// each page is fetched once and in order.
+			if ((IsBusy) || (IsLoadMore) || !HasMoreItems)
+            {
+                return;
+            }
 
 			// The index moves before the request, so a failed request still leaves PageIndex
 			// advanced.

@@ -148,11 +148,15 @@ namespace ELBERO.JALBELIO.ViewModels
         }
 
         /// <summary>
-        /// The page index goes up before the request and is not rolled back if the request fails,
-        /// so that page is skipped on the next load-more.
+        /// Ignored while a load or a load-more is running and after the last page, so each page is
+        /// fetched once and in order. The page index goes up before the request and is not rolled
+        /// back if the request fails, so that page is skipped on the next load-more.
         /// </summary>
         private async Task LoadMoreDetailsAsync()
         {
+            if (IsBusy || IsLoadMore || !HasMoreItems)
+                return;
+
             this.PageIndex++;
             this.IsLoadMore = true;
             this.IsLoadMoreVisible = true;

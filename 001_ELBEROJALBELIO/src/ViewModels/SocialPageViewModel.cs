@@ -91,6 +91,12 @@ namespace ELBERO.JALBELIO.ViewModels
 		#region Private methods
 		private async Task LoadMoreDetailsAsync()
 		{	
+			// Ignored while a first load or a load-more is running and after the last page, so
+			// each page is fetched once and in order.
+			if(base.IsBusy || IsLoadMore || !HasMoreItems)
+			{
+				return;
+			}
 			// The index advances before the request, so a failed request still counts its page as
 			// loaded.
 			PageIndex++;

@@ -87,9 +87,11 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 // later OnAppearing, such as on returning from the details page, would find the
                 // same link and open the article again.
                 CommonFunctions.ResetDeepLinkDataObjects();
-                // This is awaited inside an async void override, so the rest of OnAppearing runs
-                // only after the push completes. An exception here has no caller to catch it.
+                // This is awaited inside an async void override. The rest of OnAppearing runs when
+                // this page appears again, not while the details page covers it. An exception here
+                // has no caller to catch it.
                 await Navigation.PushAsync(new ArticleDetailsPage(articleCode));                
+                return;
             }
 
             // The tab reset below applies to iOS only.
@@ -155,12 +157,16 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             if (item != null)
             {
                 // The list is disabled while a selection is handled, so further taps cannot open a
-                // second page. It is enabled again once the article's page is opened.
+                // second page. It is enabled again once the article's page is opened, or at once for
+                // a video item.
                 ArticlesListView.IsEnabled = false;
                 // Video items are not opened as a page and return here without navigating.
                 if (item.Category == eArticleVideoCategory.Video)
                 {
-                    // Returns without clearing the selection.
+                    // The selection is cleared and the list enabled again, so other items can be
+                    // tapped.
+                    (sender as ListView).SelectedItem = null;
+                    ArticlesListView.IsEnabled = true;
                     return;
                 }
 

@@ -35,7 +35,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         /// </summary>
         public DesignerPage(string eventCode)
         {
-            eventId = eventId;
+            eventId = App.Database.GetLocalEvent(eventCode).Id;
             InitializeComponent();
             msgServices = new MessageServices();
             BindingContext = new DesignerPageViewModel(eventCode, Navigation);
@@ -169,7 +169,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             ResetInfoTabs();
             AboutLayout.IsVisible = true;
             LabelAbout.TextColor = Color.Black;
-            LabelVideo.TextColor = Color.Gray;
+            // White, as ResetInfoTabs sets it, when the video tab is unavailable.
+            LabelVideo.TextColor = (BindingContext as DesignerPageViewModel).IsVideoGalleryVisible ? Color.Gray : Color.White;
         }
 
         /// <summary>

@@ -17,6 +17,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         MessageServices messageServices;
         JALBELIOServices jalbelioServices;
         bool isSync;
+        int syncLoop;
 
         public DesignersPage()
         {
@@ -53,8 +54,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         {
             base.OnAppearing();
             Settings.IsOfflinePage = true;
-            await GotoDesignerPage();
             CommonFunctions.ShowOrHideFooter(BindingContext as DesignersPageViewModel);
+            await GotoDesignerPage();
         }
 
         async Task GotoDesignerPage()
@@ -87,7 +88,10 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                             var lastUpcomingEvent = eventItems.Last();
                             await Navigation.PushAsync(new DesignerPage(lastUpcomingEvent.Code));
                         }
-                            
+
+                        // The designer page now covers this one: the flags, footer and sync below
+                        // wait until this page appears again.
+                        return;
                     }
 
                     eventItems = null;
@@ -112,9 +116,11 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
 
         async Task SyncScheduleItemsAsync()
         {
-            // The loop runs until OnDisappearing clears isSync, so one sync starts immediately and
-            // then one follows every 60 seconds while the page stays visible.
-            while (isSync)
+            // The loop runs until OnDisappearing clears isSync or a later appearance starts a new
+            // loop, so one sync starts immediately and then one follows every 60 seconds while the
+            // page stays visible.
+            var loop = ++syncLoop;
+            while (isSync && loop == syncLoop)
             {
                 await SyncDataAsync();
                 await Task.Delay(TimeSpan.FromSeconds(60));

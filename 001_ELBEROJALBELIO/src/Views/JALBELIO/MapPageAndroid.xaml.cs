@@ -85,9 +85,10 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
     "        center: latLng," +
     "    });";
 
-            // Appended inside initMap so it can use the local map variable. JsonConvert.ToString
-            // emits a quoted, escaped string, so quotes in the venue name cannot end the script
-            // literal.
+            // Appended inside initMap so it can use the local map variable. The info window shows
+            // its content as HTML, so the venue name is HTML-encoded (no markup, and no "</script>"
+            // that could end the block); JsonConvert.ToString then emits it as a quoted, escaped
+            // string, so quotes in it cannot end the script literal.
             var markers = "    var venuelatLng = new google.maps.LatLng(" + latitude + ", " + longitude + ");" +
                 "    var marker = new MarkerWithLabel({" +
                 "        position: venuelatLng," +
@@ -99,7 +100,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 "        icon: pinSymbol('red')" +
                 "    });" +
                 "    var iw = new google.maps.InfoWindow({" +
-                "        content: " + JsonConvert.ToString(venueDetail.Name) +
+                "        content: " + JsonConvert.ToString(System.Net.WebUtility.HtmlEncode(venueDetail.Name)) +
                 "    });" +
                 "    google.maps.event.addListener(marker, \"click\", function (e) {" +
                 "        iw.open(map, this);" +
