@@ -35,12 +35,7 @@ namespace JALBELIO.Tests
             Assert.DoesNotContain("  7. ", phone.Run("tap Refresh"));
             // The list's end showing while the first page still loads asks for no second page.
             var feed = (NewsFeedPageViewModel)((TabbedPage)((NavigationPage)((FlyoutPage)Application.Current.NavigationProxy.ModalStack.Last()).Detail).CurrentPage).CurrentPage.BindingContext;
-            phone.Phone.Queue.Enqueue(() =>
-            {
-                feed.RefreshPageCommand.Execute(null);
-                feed.LoadDetailsCommand.Execute(null);
-            });
-            Assert.DoesNotContain("  7. ", phone.Run("screen"));
+            Assert.DoesNotContain("  7. ", phone.RefreshWhileLoadingMore(feed.RefreshPageCommand, feed.LoadDetailsCommand));
             Assert.Contains("  8. ", phone.Run("more"));
 
             Assert.Contains("== NEWS (ArticleDetailsPage)\n[toolbar] menu.png\n[image https://img.example.com/news/91A00001.jpg]\nRunway Week returns to the waterfront\n13-Dec-2026\nJo Whitaker\nRunway Week returns to the Skylight Hall"

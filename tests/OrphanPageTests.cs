@@ -57,11 +57,7 @@ namespace JALBELIO.Tests
             RowsEndAt(screen, 6);
             // The list's end showing while the first page still loads asks for no second page.
             var social = (NewSocialVM)page.BindingContext;
-            RowsEndAt(OnUi(phone, () =>
-            {
-                social.RefreshPageCommand.Execute(null);
-                social.LoadDetailsCommand.Execute(null);
-            }), 6);
+            RowsEndAt(phone.RefreshWhileLoadingMore(social.RefreshPageCommand, social.LoadDetailsCommand), 6);
 
             Assert.StartsWith("-> open https://www.instagram.com/p/C1x7Qk2LmNa/\n== SOCIAL (SocialPage)", phone.Run("row 1"));
             screen = phone.Run("row 2");
@@ -83,11 +79,7 @@ namespace JALBELIO.Tests
             RowsEndAt(screen, 6);
             // The list's end showing while the first page still loads asks for no second page.
             var articles = (ArticlesPageViewModel)page.BindingContext;
-            RowsEndAt(OnUi(phone, () =>
-            {
-                articles.RefreshPageCommand.Execute(null);
-                articles.LoadDetailsCommand.Execute(null);
-            }), 6);
+            RowsEndAt(phone.RefreshWhileLoadingMore(articles.RefreshPageCommand, articles.LoadDetailsCommand), 6);
 
             Assert.StartsWith("-> open https://www.runway-app.example/articles/03A00002\n", phone.Run("row 2"));
             Assert.Contains(App.Database.GetLocalViewLogs(), v => v.EntityCode == "03A00002");

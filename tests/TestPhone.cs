@@ -9,6 +9,7 @@ using ELBERO.JALBELIO;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using PhoneHost;
+using Xamarin.Forms;
 
 namespace JALBELIO.Tests
 {
@@ -68,6 +69,17 @@ namespace JALBELIO.Tests
                 Console.SetOut(console);
             }
             return lines.ToString();
+        }
+
+        /// <summary>A refresh and, in the same UI turn, a load-more (the list's end shows while the first page loads); the screen after.</summary>
+        public string RefreshWhileLoadingMore(Command refresh, Command loadMore)
+        {
+            Phone.Queue.Enqueue(() =>
+            {
+                refresh.Execute(null);
+                loadMore.Execute(null);
+            });
+            return Run("screen");
         }
 
         public void EditData(Action<JsonNode> edit)
