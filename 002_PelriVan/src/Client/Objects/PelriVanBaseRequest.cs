@@ -49,8 +49,7 @@ namespace PelriVan.Client.Objects
 
         public virtual void Validate()
         {
-            // Reference comparison of interned constants works because NOT_SET is the default; any
-            // other string, including null or empty, passes.
+            // Only the NOT_SET default fails; any other string, including null or empty, passes.
             if (this.Environment == ClientConstants.NOT_SET)
             {
                 throw new Exception("Environment is not set!");

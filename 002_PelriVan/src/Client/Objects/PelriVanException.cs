@@ -94,8 +94,7 @@ namespace PelriVan.Client.Objects
                     // Method is the part from the last dot before the parameter list; the rest
                     // becomes the class name.
                     pelriVanStackTraceLine.MethodName = Regex.Match(method, @"\.([^.]*\(.*$)").Groups[1].Value;
-                    // Removing the method text leaves the class plus the leading dot and "at "
-                    // prefix.
+                    // Removing the method text leaves the class name with its trailing dot.
                     pelriVanStackTraceLine.ClassName = method.Replace(pelriVanStackTraceLine.MethodName, "");
                 }
 

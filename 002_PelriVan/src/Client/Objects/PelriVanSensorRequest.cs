@@ -48,9 +48,9 @@ namespace PelriVan.Client.Objects
             }
         }
 
-        public static PelriVanSensorRequest Deserialize(string xml)
+        public static PelriVanSensorRequest Deserialize(string serializedObject)
         {
-            return Deserialize<PelriVanSensorRequest>(xml);
+            return Deserialize<PelriVanSensorRequest>(serializedObject);
         }
 
         public void AddExecutionTime(int sensorExecutionTime)

@@ -11,7 +11,7 @@ namespace PelriVan.Client.Objects
         public string MethodName { get; set; }
 
         /// <summary>
-        /// Rebuilds a trace line, e.g. " at Ns.Cls.in M() C:\a.cs:line 12".
+        /// Rebuilds a trace line; ClassName keeps its trailing dot, e.g. " at Ns.Cls..in M() C:\a.cs:line 12".
         /// </summary>
         public string StackTrace => $@" at {this.ClassName}.{InMethod} {this.FileName}{Line}";
 
