@@ -37,7 +37,7 @@ namespace PelriVan
                     {
                         if (_instance == null)
                         {
-                            _instance = Activator.CreateInstance<T>();
+                            _instance = new T();
                         }
                     }
                 }
