@@ -37,12 +37,12 @@ namespace ELBERO.JALBELIO.Common
 		public static HtmlWebViewSource GetLoaderSource()
 		{
 			var htmlStr = "<html><body bgcolor='#FFFFFF'style='margin: 0; padding: 0'><img src='loading.gif'style='width: 60px; height:60px; ' /></body></html>";
-			var loadUrls = DependencyService.Get<IGif>().GetGifImageUrl();
+			var baseUrl = DependencyService.Get<IGif>().GetGifImageUrl();
 
 			var htmlSource = new HtmlWebViewSource
 			{
 				Html = htmlStr,
-				BaseUrl = loadUrls
+				BaseUrl = baseUrl
 			};
 
 			return htmlSource;
@@ -51,12 +51,12 @@ namespace ELBERO.JALBELIO.Common
 		public static HtmlWebViewSource GetSmallLoaderSource()
 		{
 			var htmlStr = "<html><body bgcolor='#FFFFFF'style='margin: 0; padding: 0'><center><img src='loading.gif'style='width: 20px; height:20px; ' /></center></body></html>";
-			var loadUrls = DependencyService.Get<IGif>().GetGifImageUrl();
+			var baseUrl = DependencyService.Get<IGif>().GetGifImageUrl();
 
 			var htmlSource = new HtmlWebViewSource
 			{
 				Html = htmlStr,
-				BaseUrl = loadUrls
+				BaseUrl = baseUrl
 			};
 
 			return htmlSource;
@@ -65,12 +65,12 @@ namespace ELBERO.JALBELIO.Common
 		public static HtmlWebViewSource GetArticlePageLoaderSource()
 		{
 			var htmlStr = "<html><body bgcolor='#FFFFFF'style='margin: 0; padding: 0'><center><img src='loading.gif'style='width: 20px; height:20px; ' /></center></body></html>";
-			var loadUrls = DependencyService.Get<IGif>().GetGifImageUrl();
+			var baseUrl = DependencyService.Get<IGif>().GetGifImageUrl();
 
 			var htmlSource = new HtmlWebViewSource
 			{
 			    Html = htmlStr,
-			    BaseUrl = loadUrls
+			    BaseUrl = baseUrl
 			};
 
 			return htmlSource;

@@ -34,7 +34,7 @@ namespace ELBERO.JALBELIO.Interfaces
 
 		Task<RequestResult<List<PhotoGalleryDetail>>> GetPhotoGalleriesAsync(string deviceKey);
 
-		Task<RequestResult<PhotoGalleryDetail>> GetGalleryByCodeAsync(string deviceKey, string photoCode);
+		Task<RequestResult<PhotoGalleryDetail>> GetGalleryByCodeAsync(string deviceKey, string galleryCode);
 
 		Task<RequestResult<PhotoGalleryItemDetail>> GetPhotoByCodeAsync(string deviceKey, string photoCode);
 

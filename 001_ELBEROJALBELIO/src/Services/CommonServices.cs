@@ -30,7 +30,7 @@ namespace ELBERO.JALBELIO.Services
         /// This is a static guard shared by every caller, so one running tap blocks taps everywhere
         /// until it finishes.
         /// </summary>
-        private static bool isNotTapped;
+        private static bool isTapRunning;
         /// <summary>
         /// This becomes false once the user confirms exit, so later back presses return false
         /// without showing the dialog again.
@@ -371,13 +371,13 @@ namespace ELBERO.JALBELIO.Services
         /// <returns></returns>
         public static async Task ExecuteTapGestureAsync(Func<Task> action)
         {
-            if (isNotTapped)
+            if (isTapRunning)
             {
                 return;
             }
 
             // Cleared in finally, so an action that throws does not leave every later tap ignored.
-            isNotTapped = true;
+            isTapRunning = true;
 
             try
             {
@@ -385,7 +385,7 @@ namespace ELBERO.JALBELIO.Services
             }
             finally
             {
-                isNotTapped = false;
+                isTapRunning = false;
             }
         }
 

@@ -114,9 +114,9 @@ namespace ELBERO.JALBELIO.ViewModels
 
 		#region Private methods
 		public async Task GetArticleAsync(string code){
-			var rrEvents = await jalbelioServices.GetNewsFeedByCodeAsync(DeviceKey, code);
+			var rrNewsFeed = await jalbelioServices.GetNewsFeedByCodeAsync(DeviceKey, code);
 			//Excecute Request Results
-			CommonServices.ExecuteRequestResultActions<NewsFeedItemDetail>(rrEvents, navigation, () => OnRequestResultSuccess(rrEvents.Entity));
+			CommonServices.ExecuteRequestResultActions<NewsFeedItemDetail>(rrNewsFeed, navigation, () => OnRequestResultSuccess(rrNewsFeed.Entity));
 		}
 		private void OnRequestResultSuccess(NewsFeedItemDetail entity){
 			// ArticleItemDetail is set first because every flag below reads from it.

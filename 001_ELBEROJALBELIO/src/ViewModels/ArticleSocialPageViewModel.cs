@@ -133,11 +133,11 @@ namespace ELBERO.JALBELIO.ViewModels
             PageIndex = 2;
             ArticlesAndSocials.Clear();
             // Hands the load to the base class, which runs it; the list is filled when
-            // TestLoadAsync completes.
-            InitializeLoadDataAsync(TestLoadAsync);
+            // LoadArticlesAndSocialsAsync completes.
+            InitializeLoadDataAsync(LoadArticlesAndSocialsAsync);
         }
 
-        public async Task TestLoadAsync()
+        public async Task LoadArticlesAndSocialsAsync()
         {
             // The service call itself is synchronous; the short wait keeps the load asynchronous.
             await Task.Delay(300);
@@ -154,12 +154,12 @@ namespace ELBERO.JALBELIO.ViewModels
 
         private async Task LoadMoreDetailsAsync()
         {
-            // PageIndex is incremented before loading, but TestLoadAsync never reads it.
+            // PageIndex is incremented before loading, but LoadArticlesAndSocialsAsync never reads it.
             PageIndex++;
             IsLoadMore = true;
             IsLoadMoreVisible = true;
 
-            await TestLoadAsync();
+            await LoadArticlesAndSocialsAsync();
             // Both flags go back to false only after the load finishes; if it throws, they stay
             // true.
             IsLoadMore = false;

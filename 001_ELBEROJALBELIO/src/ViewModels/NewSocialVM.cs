@@ -135,11 +135,11 @@ namespace ELBERO.JALBELIO.ViewModels
 
 		public async Task GetSocialPostsAsync(int pageIdx)
 		{
-			var rrEvents = await jalbelioServices.GetSocialPostsAsync(DeviceKey, pageIdx, ItemsPerPage);
-			// OnRequestResultSuccess runs only through the result actions; rrEvents.Entity is read
+			var rrSocialPosts = await jalbelioServices.GetSocialPostsAsync(DeviceKey, pageIdx, ItemsPerPage);
+			// OnRequestResultSuccess runs only through the result actions; rrSocialPosts.Entity is read
 			// inside it.
-			CommonServices.ExecuteRequestResultActions(rrEvents, navigation,
-				() => { OnRequestResultSuccess(rrEvents.Entity); });
+			CommonServices.ExecuteRequestResultActions(rrSocialPosts, navigation,
+				() => { OnRequestResultSuccess(rrSocialPosts.Entity); });
 		}
 		private void OnRequestResultSuccess(List<Models.SocialPostItem> entity)
         {

@@ -109,9 +109,9 @@ namespace ELBERO.JALBELIO.ViewModels
 			IsLoadMoreVisible = false;
 		}
 		public async Task GetSocialPostsAsync(int pageIdx){
-			var rrEvents = await jalbelioServices.GetSocialPostsAsync(DeviceKey, pageIdx, ItemsPerPage);
+			var rrSocialPosts = await jalbelioServices.GetSocialPostsAsync(DeviceKey, pageIdx, ItemsPerPage);
 			//Excecute Request Results
-			CommonServices.ExecuteRequestResultActions<List<SocialPostItem>>(rrEvents, navigation, () => OnRequestResultSuccess(rrEvents.Entity));
+			CommonServices.ExecuteRequestResultActions<List<SocialPostItem>>(rrSocialPosts, navigation, () => OnRequestResultSuccess(rrSocialPosts.Entity));
 		}
 		private void OnRequestResultSuccess(List<SocialPostItem> entity){
 			// An empty page is taken as the end of the list; a full final page still shows

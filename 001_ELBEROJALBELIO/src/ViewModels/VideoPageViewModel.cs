@@ -84,11 +84,11 @@ namespace ELBERO.JALBELIO.ViewModels
 
         async Task GetAndSetVideoDetailAsync(string videoCode)
         {
-            var rrEvents = await jalbelioServices.GetVideoByCodeAsync(DeviceKey, videoCode);
+            var rrVideo = await jalbelioServices.GetVideoByCodeAsync(DeviceKey, videoCode);
             // OnRequestResultSuccess runs only through ExecuteRequestResultActions, keeping failed
             // results away from SetVideoDetail.
-            CommonServices.ExecuteRequestResultActions(rrEvents, navigation,
-                () => OnRequestResultSuccess(rrEvents.Entity));
+            CommonServices.ExecuteRequestResultActions(rrVideo, navigation,
+                () => OnRequestResultSuccess(rrVideo.Entity));
         }
 
         void OnRequestResultSuccess(VideoGalleryVideoItem videoGalleryVideoItem)

@@ -22,7 +22,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 // it.
                 await viewModel.RefreshPageContentAsync(async () =>
                 {
-                    await viewModel.TestLoadAsync();
+                    await viewModel.LoadArticlesAndSocialsAsync();
                 }, null);
             });
         }

@@ -205,16 +205,16 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             Grid.SetColumnSpan(hBoxView1, 3);
             SwitchGrid.Children.Add(hBoxView1);
 
-            StackLayout1 = new StackLayout
+            GalleryTab = new StackLayout
             {
                 Padding = new Thickness(0, 10),
                 HorizontalOptions = LayoutOptions.CenterAndExpand
             };
-            Grid.SetRow(StackLayout1, 0);
-            Grid.SetColumn(StackLayout1, 0);
+            Grid.SetRow(GalleryTab, 0);
+            Grid.SetColumn(GalleryTab, 0);
             var galleryTap = new TapGestureRecognizer();
             galleryTap.Tapped += OnGalleryTapped;
-            StackLayout1.GestureRecognizers.Add(galleryTap);
+            GalleryTab.GestureRecognizers.Add(galleryTap);
             LabelGallery = new Label
             {
                 Style = (Style)Application.Current.Resources["SchedulePickerStyle"],
@@ -223,8 +223,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 VerticalOptions = LayoutOptions.Center
             };
             LabelGallery.SetBinding(Label.TextColorProperty, new Binding("GalleryLabelColour"));
-            StackLayout1.Children.Add(LabelGallery);
-            SwitchGrid.Children.Add(StackLayout1);
+            GalleryTab.Children.Add(LabelGallery);
+            SwitchGrid.Children.Add(GalleryTab);
 
             vBoxView1 = new BoxView
             {
@@ -238,16 +238,16 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             Grid.SetColumn(vBoxView1, 0);
             SwitchGrid.Children.Add(vBoxView1);
 
-            StackLayout2 = new StackLayout
+            AboutTab = new StackLayout
             {
                 Padding = new Thickness(0, 10),
                 HorizontalOptions = LayoutOptions.CenterAndExpand
             };
-            Grid.SetRow(StackLayout2, 0);
-            Grid.SetColumn(StackLayout2, 1);
+            Grid.SetRow(AboutTab, 0);
+            Grid.SetColumn(AboutTab, 1);
             var aboutTap = new TapGestureRecognizer();
             aboutTap.Tapped += OnAboutTapped;
-            StackLayout2.GestureRecognizers.Add(aboutTap);
+            AboutTab.GestureRecognizers.Add(aboutTap);
             LabelAbout = new Label
             {
                 Style = (Style)Application.Current.Resources["SchedulePickerStyle"],
@@ -256,8 +256,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 VerticalOptions = LayoutOptions.Center
             };
             LabelAbout.SetBinding(Label.TextColorProperty, new Binding("AboutLabelColour"));
-            StackLayout2.Children.Add(LabelAbout);
-            SwitchGrid.Children.Add(StackLayout2);
+            AboutTab.Children.Add(LabelAbout);
+            SwitchGrid.Children.Add(AboutTab);
 
             vBoxView2 = new BoxView
             {
@@ -271,16 +271,16 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             Grid.SetColumn(vBoxView2, 1);
             SwitchGrid.Children.Add(vBoxView2);
 
-            StackLayout3 = new StackLayout
+            VideoTab = new StackLayout
             {
                 Padding = new Thickness(0, 10),
                 HorizontalOptions = LayoutOptions.CenterAndExpand
             };
-            Grid.SetRow(StackLayout3, 0);
-            Grid.SetColumn(StackLayout3, 2);
+            Grid.SetRow(VideoTab, 0);
+            Grid.SetColumn(VideoTab, 2);
             var videoTap = new TapGestureRecognizer();
             videoTap.Tapped += OnVideoTapped;
-            StackLayout3.GestureRecognizers.Add(videoTap);
+            VideoTab.GestureRecognizers.Add(videoTap);
             LabelVideo = new Label
             {
                 Style = (Style)Application.Current.Resources["SchedulePickerStyle"],
@@ -289,8 +289,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 VerticalOptions = LayoutOptions.Center
             };
             LabelVideo.SetBinding(Label.TextColorProperty, new Binding("VideoGalleryLabelColour"));
-            StackLayout3.Children.Add(LabelVideo);
-            SwitchGrid.Children.Add(StackLayout3);
+            VideoTab.Children.Add(LabelVideo);
+            SwitchGrid.Children.Add(VideoTab);
 
             hBoxView2 = new BoxView
             {

@@ -24,7 +24,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         private Grid gridClone;
         private Grid SwitchGrid;
         private BoxView hBoxView1, hBoxView2, vBoxView1, vBoxView2;
-        private StackLayout StackLayout1, StackLayout2, StackLayout3, Gallery, AboutLayout, VideoGalleryLayout;
+        private StackLayout GalleryTab, AboutTab, VideoTab, Gallery, AboutLayout, VideoGalleryLayout;
         private Label LabelGallery, LabelAbout, LabelVideo;
         private Button btnRemoveShow, PastCollectionsButton;
 
@@ -97,14 +97,14 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 RemoveTabbedItem(1, vBoxView1);
                 RemoveTabbedItem(3, vBoxView2);
                 SetColumnDef(1);
-                TwoColumnStack(new StackLayout[] { StackLayout2 });
+                TwoColumnStack(new StackLayout[] { AboutTab });
                 return;
             }
             else if(!viewModel.IsPhotoGallery)
             {
                 RemoveTabbedItem(1, vBoxView1);
                 SetColumnDef(2);
-                TwoColumnStack(new StackLayout[] { StackLayout2, StackLayout3 });
+                TwoColumnStack(new StackLayout[] { AboutTab, VideoTab });
                 TwoColumnBox(new BoxView[] { vBoxView2 });
             }
             // This check is not an else branch. It only changes the layout when the photo gallery
@@ -113,7 +113,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             {
                 RemoveTabbedItem(5, vBoxView2);
                 SetColumnDef(2);                    
-                TwoColumnStack(new StackLayout[] { StackLayout1, StackLayout2 });
+                TwoColumnStack(new StackLayout[] { GalleryTab, AboutTab });
                 TwoColumnBox(new BoxView[] { vBoxView1 });
             }
         }
@@ -307,9 +307,9 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             // columns.
             for (int i = 0; i < numOfColums; i++)
             {
-                ColumnDefinition col0 = new ColumnDefinition();
-                col0.Width = new GridLength((double)1, GridUnitType.Star);
-                SwitchGrid.ColumnDefinitions.Add(col0);
+                ColumnDefinition column = new ColumnDefinition();
+                column.Width = new GridLength(1, GridUnitType.Star);
+                SwitchGrid.ColumnDefinitions.Add(column);
             }
         }
 

@@ -85,8 +85,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                             await Navigation.PushAsync(new DesignerPage(upcomingEvent.Code));
                         else
                         {
-                            var lastUpcomingEvent = eventItems.Last();
-                            await Navigation.PushAsync(new DesignerPage(lastUpcomingEvent.Code));
+                            var lastEvent = eventItems.Last();
+                            await Navigation.PushAsync(new DesignerPage(lastEvent.Code));
                         }
 
                         // The designer page now covers this one: the flags, footer and sync below

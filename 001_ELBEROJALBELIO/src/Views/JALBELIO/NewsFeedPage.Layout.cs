@@ -22,51 +22,51 @@ namespace ELBERO.JALBELIO.Views.JALBELIO {
 
             var stackLayout = new StackLayout { Spacing = 0 };
 
-            var sheaderbar = new StackLayout();
-            sheaderbar.SetBinding(VisualElement.IsVisibleProperty, "IsHeaderVisible");
+            var headerBar = new StackLayout();
+            headerBar.SetBinding(VisualElement.IsVisibleProperty, "IsHeaderVisible");
 
-            var sheaderdline = new BoxView {
+            var headerTopLine = new BoxView {
                 BackgroundColor = Color.Black,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 WidthRequest = 1.0,
                 HeightRequest = 1.0
             };
-            sheaderbar.Children.Add(sheaderdline);
+            headerBar.Children.Add(headerTopLine);
 
-            var sheaderwrapper = new StackLayout {
+            var headerWrapper = new StackLayout {
                 BackgroundColor = Color.White,
                 Padding = new Thickness(0d, 15d)
             };
-            var sheader = new Label {
+            var headerLabel = new Label {
                 Text = "JALBELIO: THE SHOWS",
                 Style = (Style)Application.Current.Resources["LabelHeader"],
                 TextColor = Color.Black,
                 HorizontalOptions = LayoutOptions.Center,
                 VerticalOptions = LayoutOptions.Center
             };
-            sheaderwrapper.Children.Add(sheader);
-            sheaderbar.Children.Add(sheaderwrapper);
+            headerWrapper.Children.Add(headerLabel);
+            headerBar.Children.Add(headerWrapper);
 
-            var sfooterdline = new BoxView {
+            var headerBottomLine = new BoxView {
                 BackgroundColor = Color.Black,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 WidthRequest = 1.0,
                 HeightRequest = 1.0
             };
-            sheaderbar.Children.Add(sfooterdline);
-            stackLayout.Children.Add(sheaderbar);
+            headerBar.Children.Add(headerBottomLine);
+            stackLayout.Children.Add(headerBar);
 
-            var sbottombaritem = new StackLayout { VerticalOptions = LayoutOptions.Start };
-            sbottombaritem.SetBinding(VisualElement.IsVisibleProperty, "IsBusy");
-            sbottombaritem.Padding = new Thickness(0d, 5d, 0d, 0d);
+            var loaderWrapper = new StackLayout { VerticalOptions = LayoutOptions.Start };
+            loaderWrapper.SetBinding(VisualElement.IsVisibleProperty, "IsBusy");
+            loaderWrapper.Padding = new Thickness(0d, 5d, 0d, 0d);
 
             Loader = new WebView {
                 Opacity = 1.0,
                 HeightRequest = 30.0,
                 IsEnabled = false
             };
-            sbottombaritem.Children.Add(Loader);
-            stackLayout.Children.Add(sbottombaritem);
+            loaderWrapper.Children.Add(Loader);
+            stackLayout.Children.Add(loaderWrapper);
 
             NewsFeedListView = new InfiniteListView();
             NewsFeedListView.SetBinding(VisualElement.IsVisibleProperty, "IsNotBusyAndConnected");

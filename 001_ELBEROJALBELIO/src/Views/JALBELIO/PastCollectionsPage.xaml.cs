@@ -97,7 +97,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 var viewModel = BindingContext as PastCollectionsPageViewModel;
                 // sender is the thumbnail from the grid template, whose BindingContext is one
                 // photo item; photos are matched by Id, not by reference.
-                var currentPage = (sender as Element).BindingContext as PhotoGalleryItemDetail;
+                var tappedPhoto = (sender as Element).BindingContext as PhotoGalleryItemDetail;
 
                 for (var i = 0; i < viewModel.PhotoGalleryDetails.Count; i++)
                 {
@@ -105,7 +105,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                     for (var j = 0; j < photoGalleryDetail.Photos.Count; j++)
                     {
                         var p = photoGalleryDetail.Photos[j];
-                        if (currentPage.Id == p.Id)
+                        if (tappedPhoto.Id == p.Id)
                         {
                             // j is the photo's position within its own collection, so the viewer
                             // opens on the tapped photo and pages through that collection only.

@@ -10,7 +10,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
     {
         private MessageServices messageServices;
 
-        public SocialDetailsPage(SocialPostItemViewModel socialPosts)
+        public SocialDetailsPage(SocialPostItemViewModel socialPost)
         {
             InitializeComponent();
 
@@ -19,7 +19,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             BindingContext = new SocialDetailsPageViewModel(Navigation);
 
             // The WebView shows the post's own page, loaded straight from OriginalPostUrl.
-            SocialDetails.Source = socialPosts.SocialPostItem.OriginalPostUrl;
+            SocialDetails.Source = socialPost.SocialPostItem.OriginalPostUrl;
 
             SubscribeNetworkConnectivityChanges();
         }
