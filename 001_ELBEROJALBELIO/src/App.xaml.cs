@@ -205,7 +205,7 @@ namespace ELBERO.JALBELIO
             }
 
             isLoopRunning = true;
-            await Task.Delay(TimeSpan.FromSeconds(60));
+            await Task.Delay(TimeSpan.FromSeconds(Constants.RefreshInterval));
 
             do
             {
@@ -221,7 +221,7 @@ namespace ELBERO.JALBELIO
                     }
                 }
 
-                await Task.Delay(TimeSpan.FromSeconds(60));
+                await Task.Delay(TimeSpan.FromSeconds(Constants.RefreshInterval));
             } while (isPosting);
 
             isLoopRunning = false;

@@ -18,7 +18,7 @@ namespace ELBERO.JALBELIO.Common
 
 		public const string LiveUrl = "cms.runway-app.example";
 
-		public const string ApiHost = "cms.runway-app.example";
+		public const string ApiHost = LiveUrl;
 
 		/// <summary>
 		/// Reads Live's description, "Live", which also appears in the error report environment

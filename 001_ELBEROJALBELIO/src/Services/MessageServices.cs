@@ -67,12 +67,12 @@ namespace ELBERO.JALBELIO.Services
 
         private void SendNetworkConnectivitySuccessMessage()
         {
-            Send("NetworkConnectivitySuccessMessage");
+            Send(Constants.NetworkConnectivitySuccessMessage);
         }
 
         private void SendNetworkConnectivityFailureMessage()
         {
-            Send("NetworkConnectivityFailureMessage");
+            Send(Constants.NetworkConnectivityFailureMessage);
         }
 
         public static void ShowAppFooter(ViewModelBase viewModel)
@@ -115,8 +115,8 @@ namespace ELBERO.JALBELIO.Services
 
         public void UnsubscribeNetworkNotifications()
         {
-            UnsubscribeMessageServices("NetworkConnectivitySuccessMessage");
-            UnsubscribeMessageServices("NetworkConnectivityFailureMessage");
+            UnsubscribeMessageServices(Constants.NetworkConnectivitySuccessMessage);
+            UnsubscribeMessageServices(Constants.NetworkConnectivityFailureMessage);
         }
 
         /// <summary>
@@ -133,18 +133,18 @@ namespace ELBERO.JALBELIO.Services
 
         private void OnNetWorkConnectivitySuccess<TPageViewModel>(Action action) where TPageViewModel : class
         {
-            SubscribeMessageServices("NetworkConnectivitySuccessMessage", action);
+            SubscribeMessageServices(Constants.NetworkConnectivitySuccessMessage, action);
         }
 
         private void OnNetWorkConnectivityError<TPageViewModel>(Action action) where TPageViewModel : class
         {
-            SubscribeMessageServices("NetworkConnectivityFailureMessage", action);
+            SubscribeMessageServices(Constants.NetworkConnectivityFailureMessage, action);
         }
 
         public void RedirectToErrorPage(INavigation navigation, List<string> errorMessages = null)
         {
             ErrorPageViewModel viewModel = ErrorPageViewModel.Create(navigation, errorMessages);
-            MessagingCenter.Send(this, "ErrorPage", viewModel);
+            MessagingCenter.Send(this, Constants.ErrorPage, viewModel);
         }
 
         public void SubscribeErrorPage()
@@ -152,7 +152,7 @@ namespace ELBERO.JALBELIO.Services
             // Clearing first prevents a second subscription from pushing the error page twice per
             // send.
             UnsubscribeErrorPage();
-            MessagingCenter.Subscribe<MessageServices, ErrorPageViewModel>(this, "ErrorPage", (sender, viewModel) =>
+            MessagingCenter.Subscribe<MessageServices, ErrorPageViewModel>(this, Constants.ErrorPage, (sender, viewModel) =>
             {
                 // The modal push uses the navigation captured by the sender's view model, not this
                 // instance's.
@@ -162,7 +162,7 @@ namespace ELBERO.JALBELIO.Services
 
         public void UnsubscribeErrorPage()
         {
-            MessagingCenter.Unsubscribe<MessageServices, ErrorPageViewModel>(this, "ErrorPage");
+            MessagingCenter.Unsubscribe<MessageServices, ErrorPageViewModel>(this, Constants.ErrorPage);
         }
 
         public void SubscribeVideoRotationChanges(Action<bool> action)

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using ELBERO.JALBELIO.Common;
 using ELBERO.JALBELIO.Models;
 using ELBERO.JALBELIO.Services;
 using MvvmHelpers;
@@ -129,7 +130,7 @@ namespace ELBERO.JALBELIO.ViewModels
         {
             // Resets paging to six items per page starting at index 2 and empties the list before
             // loading again.
-            ItemsPerPage = 6;
+            ItemsPerPage = Constants.ItemsPerPage;
             PageIndex = 2;
             ArticlesAndSocials.Clear();
             // Hands the load to the base class, which runs it; the list is filled when

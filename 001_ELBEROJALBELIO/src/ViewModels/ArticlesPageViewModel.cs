@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using MvvmHelpers;
+using ELBERO.JALBELIO.Common;
 using ELBERO.JALBELIO.Models;
 using ELBERO.JALBELIO.Services;
 using ELBERO.JALBELIO.Helpers;
@@ -76,7 +77,7 @@ namespace ELBERO.JALBELIO.ViewModels
 		public ArticlesPageViewModel (INavigation navigation) : base (navigation)
 		{
             // Page size sent with every article request.
-            ItemsPerPage = 6;
+            ItemsPerPage = Constants.ItemsPerPage;
 
             jalbelioServices = new JALBELIOServices();
 			Initialize();

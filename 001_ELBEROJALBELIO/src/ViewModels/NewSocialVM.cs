@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using ELBERO.JALBELIO.Common;
 using ELBERO.JALBELIO.Interfaces;
 using ELBERO.JALBELIO.Services;
 using MvvmHelpers;
@@ -104,7 +105,7 @@ namespace ELBERO.JALBELIO.ViewModels
 		public void Initialize(){
 			// Resets paging: page 1 with 6 posts per page, so load-more next asks for page 2
 			// (posts 7 to 12).
-			ItemsPerPage = 6;
+			ItemsPerPage = Constants.ItemsPerPage;
             PageIndex = 1;
 
             // Cleared before the reload so page 1 is not appended after the old pages.

@@ -1,3 +1,4 @@
+using ELBERO.JALBELIO.Common;
 using ELBERO.JALBELIO.Models;
 using ELBERO.JALBELIO.Services;
 using MvvmHelpers;
@@ -69,7 +70,7 @@ namespace ELBERO.JALBELIO.ViewModels
             this.isSocial = isSocial;
             this.IsHeaderVisible = !isSocial;
             // With six items per page, page 3 asks the service for items 13 to 18.
-            this.ItemsPerPage = 6;
+            this.ItemsPerPage = Constants.ItemsPerPage;
             this.jalbelioServices = new JALBELIOServices();            
 
             this.Initialize();           

@@ -1,3 +1,4 @@
+using ELBERO.JALBELIO.Common;
 using ELBERO.JALBELIO.Models;
 using ELBERO.JALBELIO.Services;
 using MvvmHelpers;
@@ -79,7 +80,7 @@ namespace ELBERO.JALBELIO.ViewModels
 
 		#region Public methods
 		public void Initialize(){
-			ItemsPerPage = 6;
+			ItemsPerPage = Constants.ItemsPerPage;
 			PageIndex = 1;
 			// Clearing before the request keeps a refresh from appending page 1 after the old
 			// pages.

@@ -1,3 +1,4 @@
+using ELBERO.JALBELIO.Common;
 using Plugin.DeviceOrientation;
 using Plugin.DeviceOrientation.Abstractions;
 using Plugin.Settings;
@@ -17,11 +18,11 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
             {
                 // The sender type is BaseVideoPage even from subclasses, so a subscriber must
                 // register for that type and this exact string, or the message is dropped.
-                MessagingCenter.Send(this, "AllowLandScapePortrait");
+                MessagingCenter.Send(this, Constants.AllowLandScapePortrait);
             }
             else
             {
@@ -32,9 +33,9 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
             {
-                MessagingCenter.Send(this, "PreventLandScape");
+                MessagingCenter.Send(this, Constants.PreventLandScape);
             }
             else
             {

@@ -123,7 +123,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             while (isSync && loop == syncLoop)
             {
                 await SyncDataAsync();
-                await Task.Delay(TimeSpan.FromSeconds(60));
+                await Task.Delay(TimeSpan.FromSeconds(Constants.RefreshInterval));
             }
         }
 

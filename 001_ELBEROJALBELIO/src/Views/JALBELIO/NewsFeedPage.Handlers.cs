@@ -61,7 +61,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             }
 
             // The selected tab index is only reset on iOS.
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 Settings.SelectedTab = 0;
             }
