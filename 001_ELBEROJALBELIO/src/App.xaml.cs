@@ -102,11 +102,7 @@ namespace ELBERO.JALBELIO
         /// <param name="options">Options.</param>
         private void ValidateAndSetMainpage(AppLaunchOptionsViewModel options)
         {
-            var entityUrl = options.EntityUrl;
-            var msgId = options.MessageId;
-            var deepLink = options.DeepLink;
-
-            CommonFunctions.ValidateAndLogViewsExLocally(entityUrl, msgId, deepLink);
+            CommonFunctions.ValidateAndLogViewsExLocally(options.EntityUrl, options.MessageId, options.DeepLink);
 
             // The page comes from the stored PageType setting, read after validation.
             SetMainPage(Helpers.Settings.PageType);

@@ -39,13 +39,11 @@ namespace ELBERO.JALBELIO.Common
 			var htmlStr = "<html><body bgcolor='#FFFFFF'style='margin: 0; padding: 0'><img src='loading.gif'style='width: 60px; height:60px; ' /></body></html>";
 			var baseUrl = DependencyService.Get<IGif>().GetGifImageUrl();
 
-			var htmlSource = new HtmlWebViewSource
+			return new HtmlWebViewSource
 			{
 				Html = htmlStr,
 				BaseUrl = baseUrl
 			};
-
-			return htmlSource;
 		}
 
 		public static HtmlWebViewSource GetSmallLoaderSource()
@@ -53,13 +51,11 @@ namespace ELBERO.JALBELIO.Common
 			var htmlStr = "<html><body bgcolor='#FFFFFF'style='margin: 0; padding: 0'><center><img src='loading.gif'style='width: 20px; height:20px; ' /></center></body></html>";
 			var baseUrl = DependencyService.Get<IGif>().GetGifImageUrl();
 
-			var htmlSource = new HtmlWebViewSource
+			return new HtmlWebViewSource
 			{
 				Html = htmlStr,
 				BaseUrl = baseUrl
 			};
-
-			return htmlSource;
 		}
 
 		public static HtmlWebViewSource GetArticlePageLoaderSource()
@@ -67,13 +63,11 @@ namespace ELBERO.JALBELIO.Common
 			var htmlStr = "<html><body bgcolor='#FFFFFF'style='margin: 0; padding: 0'><center><img src='loading.gif'style='width: 20px; height:20px; ' /></center></body></html>";
 			var baseUrl = DependencyService.Get<IGif>().GetGifImageUrl();
 
-			var htmlSource = new HtmlWebViewSource
+			return new HtmlWebViewSource
 			{
 			    Html = htmlStr,
 			    BaseUrl = baseUrl
 			};
-
-			return htmlSource;
 		}
 
 		/// <summary>

@@ -21,8 +21,7 @@ namespace ELBERO.JALBELIO.Repository
             var postBody = JsonConvert.SerializeObject(deviceInfo);
             // No device key is passed here, unlike every other call in this class, so registration
             // is the one request made without one.
-            var result = await CheckPostAndParseDataAsync<string>(null, url, postBody);
-            return result;
+            return await CheckPostAndParseDataAsync<string>(null, url, postBody);
         }
 
         /// <summary>
@@ -32,15 +31,13 @@ namespace ELBERO.JALBELIO.Repository
         public async Task<RequestResult<BaseResponse>> ConnectWithBaseAsync(string deviceKey, string appVersion)
         {
             var url = $"/api/connectwithbase/?app_version={appVersion}";
-            var result = await CheckGetAndParseDataAsync<BaseResponse>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<BaseResponse>(deviceKey, url);
         }
 
         public async Task<RequestResult<BooleanResult>> UpdateNotificationTokenAsync(string deviceKey, string notificationToken)
         {
             var url = $"/api/updatenotificationtoken/?notification_token={notificationToken}";
-            var result = await CheckPostAndParseDataAsync<BooleanResult>(deviceKey, url, url);
-            return result;
+            return await CheckPostAndParseDataAsync<BooleanResult>(deviceKey, url, url);
         }
         /// <summary>
         /// The whole list is serialized into one request body, so all views are sent in a single
@@ -50,15 +47,13 @@ namespace ELBERO.JALBELIO.Repository
         {
             var url = $"/api/logviewsex/";
             var postBody = JsonConvert.SerializeObject(views);
-            var result = await CheckPostAndParseDataAsync<VoidResult>(deviceKey, url, postBody);
-            return result;
+            return await CheckPostAndParseDataAsync<VoidResult>(deviceKey, url, postBody);
         }
 
         public async Task<RequestResult<List<VenueDetail>>> GetVenuesAsync(string deviceKey)
         {
             var url = $"/api/venues/?";
-            var result = await CheckGetAndParseDataAsync<List<VenueDetail>>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<List<VenueDetail>>(deviceKey, url);
         }
 
         /// <summary>
@@ -70,8 +65,7 @@ namespace ELBERO.JALBELIO.Repository
             // some day asks for that calendar day. The invariant culture keeps it a Gregorian date
             // whatever the device's calendar.
             var url = $"/api/schedule/?pivot={pivot.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)}";
-            var result = await CheckGetAndParseDataAsync<List<EventItem>>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<List<EventItem>>(deviceKey, url);
         }
 
         /// <summary>
@@ -81,8 +75,7 @@ namespace ELBERO.JALBELIO.Repository
         public async Task<RequestResult<List<SocialPostItem>>> GetSocialPostsAsync(string deviceKey, int pageIdx, int pageSize)
         {
             var url = $"/api/socialposts/?page_idx={pageIdx}&page_size={pageSize}";
-            var result = await CheckGetAndParseDataAsync<List<SocialPostItem>>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<List<SocialPostItem>>(deviceKey, url);
         }
 
         /// <summary>
@@ -91,15 +84,13 @@ namespace ELBERO.JALBELIO.Repository
         public async Task<RequestResult<ArticleItemDetail>> GetArticleByCodeAsync(string deviceKey, string articleCode)
         {
             var url = $"/api/articlebycode/?code={articleCode}";
-            var result = await CheckGetAndParseDataAsync<ArticleItemDetail>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<ArticleItemDetail>(deviceKey, url);
         }
 
         public async Task<RequestResult<List<NewsFeed>>> GetNewsFeedAsync(string deviceKey, int pageIdx, int pageSize)
         {
             var url = $"/api/newsfeeds/?page_idx={pageIdx}&page_size={pageSize}";
-            var result = await CheckGetAndParseDataAsync<List<NewsFeed>>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<List<NewsFeed>>(deviceKey, url);
         }
 
         /// <summary>
@@ -111,22 +102,19 @@ namespace ELBERO.JALBELIO.Repository
             // A bool interpolates through ToString, so is_social is sent as "True" or "False" with
             // a capital first letter, not lowercase JSON.
             var url = $"/api/newsfeedsv2/?page_idx={pageIdx}&page_size={pageSize}&is_social={isSocial}";
-            var result = await CheckGetAndParseDataAsync<List<NewsFeed>>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<List<NewsFeed>>(deviceKey, url);
         }
 
         public async Task<RequestResult<NewsFeedItemDetail>> GetNewsFeedByCodeAsync(string deviceKey, string code)
         {
             var url = $"/api/newsfeedbycode/?code={code}";
-            var result = await CheckGetAndParseDataAsync<NewsFeedItemDetail>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<NewsFeedItemDetail>(deviceKey, url);
         }
 
         public async Task<RequestResult<List<ArticleItem>>> GetArticlesAsync(string deviceKey, int pageIdx, int pageSize)
         {
             var url = $"/api/articles/?page_idx={pageIdx}&page_size={pageSize}";
-            var result = await CheckGetAndParseDataAsync<List<ArticleItem>>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<List<ArticleItem>>(deviceKey, url);
         }
 
         /// <summary>
@@ -136,43 +124,37 @@ namespace ELBERO.JALBELIO.Repository
         public async Task<RequestResult<List<ArticleItemEx>>> GetArticlesV2Async(string deviceKey, int pageIdx, int pageSize)
         {
             var url = $"/api/articlesv2/?page_idx={pageIdx}&page_size={pageSize}";
-            var result = await CheckGetAndParseDataAsync<List<ArticleItemEx>>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<List<ArticleItemEx>>(deviceKey, url);
         }
 
         public async Task<RequestResult<VideosData>> GetVideosAsync(string deviceKey)
         {
             var url = $"/api/videos/?";
-            var result = await CheckGetAndParseDataAsync<VideosData>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<VideosData>(deviceKey, url);
         }
 
         public async Task<RequestResult<VideoGalleryVideoItem>> GetVideoByCodeAsync(string deviceKey, string videoCode)
         {
             var url = $"/api/videobycode/?code={videoCode}";
-            var result = await CheckGetAndParseDataAsync<VideoGalleryVideoItem>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<VideoGalleryVideoItem>(deviceKey, url);
         }
 
         public async Task<RequestResult<List<PhotoGalleryDetail>>> GetPhotoGalleriesAsync(string deviceKey)
         {
             var url = $"/api/photogalleries/?";
-            var result = await CheckGetAndParseDataAsync<List<PhotoGalleryDetail>>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<List<PhotoGalleryDetail>>(deviceKey, url);
         }
 
         public async Task<RequestResult<PhotoGalleryItemDetail>> GetPhotoByCodeAsync(string deviceKey, string photoCode)
         {
             var url = $"/api/photobycode/?code={photoCode}";
-            var result = await CheckGetAndParseDataAsync<PhotoGalleryItemDetail>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<PhotoGalleryItemDetail>(deviceKey, url);
         }
 
         public async Task<RequestResult<PhotoGalleryDetail>> GetGalleryByCodeAsync(string deviceKey, string galleryCode)
         {
             var url = $"/api/photogallerybycode/?code={galleryCode}";
-            var result = await CheckGetAndParseDataAsync<PhotoGalleryDetail>(deviceKey, url);
-            return result;
+            return await CheckGetAndParseDataAsync<PhotoGalleryDetail>(deviceKey, url);
         }
         #endregion
     }

@@ -75,7 +75,7 @@ namespace ELBERO.JALBELIO.Repository
         {
 
 
-            var response = string.Empty;
+            string response;
 
             var requestParms = new
             {
@@ -169,12 +169,10 @@ namespace ELBERO.JALBELIO.Repository
                 httpContent.Headers.ContentType = new MediaTypeWithQualityHeaderValue("application/json");
 
 
-                var data = await RepositoryBase.TryRequestSafeExecutionAsync(async () =>
+                return await RepositoryBase.TryRequestSafeExecutionAsync(async () =>
                 {
                     return await PostRequestExecutionAsync(requestParms.requestedUrl, httpClient, httpContent);
                 }, string.Format("Parameters: {0} || Method Name: {1} || Caller: {2}", parameters, methodName, "PostAsync"));
-
-                return data;
 
             }
 
@@ -192,8 +190,7 @@ namespace ELBERO.JALBELIO.Repository
                     {
                         using (var reader = new System.IO.StreamReader(stream))
                         {
-                            var responseData = await reader.ReadToEndAsync().ConfigureAwait(false);
-                            return responseData;
+                            return await reader.ReadToEndAsync().ConfigureAwait(false);
                         }
                     }
                 }
@@ -216,9 +213,7 @@ namespace ELBERO.JALBELIO.Repository
             var requestResultData = await GetAndParseDataAsync<RequestResult<T>>(deviceKey, parameters, methodName);
 
             // The request may have produced null, and whatever CheckNullAsync returns replaces it.
-            requestResultData = await CommonServices.CheckNullAsync(requestResultData);
-
-            return requestResultData;
+            return await CommonServices.CheckNullAsync(requestResultData);
         }
 
 
@@ -227,9 +222,7 @@ namespace ELBERO.JALBELIO.Repository
             var requestResultData = await PostAndGetDataAsync<RequestResult<T>>(deviceKey, parameters, postData, methodName);
 
             // The same check as on the GET path, applied to POST results.
-            requestResultData = await CommonServices.CheckNullAsync(requestResultData);
-
-            return requestResultData;
+            return await CommonServices.CheckNullAsync(requestResultData);
         }
 
         /// <summary>

@@ -87,8 +87,7 @@ namespace ELBERO.JALBELIO.Services
                 // Humanize renders the time relative to now, e.g. a sync three hours ago becomes
                 // "3 hours ago".
                 var offlineDatetime = App.Database.GetDataSyncDetails()?.LastUpdateDateTime.Humanize();
-                string offlineText = "offline mode.   last sync: " + offlineDatetime;
-                viewModel.OfflineFooterText = offlineText;
+                viewModel.OfflineFooterText = "offline mode.   last sync: " + offlineDatetime;
             }
             else
             {

@@ -219,10 +219,9 @@ namespace ELBERO.JALBELIO.ViewModels
             ImageSource = currentImage.CoverImageUrl;
             // For example, position 3 of 10 gives "3 of 10".
             Position = $"{CurrentPosition} of {TotalCount}";
-            var id = currentImage.Id;
             // The code is set before the log call, which records this code on every image change.
             CurrentImageCode = currentImage.Code;
-            CurrentImageId = id;
+            CurrentImageId = currentImage.Id;
 
             //Log in to log database
             JALBELIOServices.InsertViewLogExLocally(ePage.Photo, CurrentImageCode, null);

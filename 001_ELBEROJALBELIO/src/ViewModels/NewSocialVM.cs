@@ -162,8 +162,7 @@ namespace ELBERO.JALBELIO.ViewModels
         private static void OpenSocialMediaApp(string originalPostUrl)
         {
             // Resolved on each click through DependencyService rather than held as a field.
-            var socialMediaAppService = DependencyService.Get<IOpenSocialMediaApp>();
-            socialMediaAppService.OpenApp(originalPostUrl);
+            DependencyService.Get<IOpenSocialMediaApp>().OpenApp(originalPostUrl);
         }
 
 		#endregion

@@ -23,8 +23,7 @@ namespace ELBERO.JALBELIO.Views
             messageServices = new MessageServices();
             jalbelioServices = new JALBELIOServices();
 
-            VenuesPageViewModel viewModel = new VenuesPageViewModel(Navigation);
-            BindingContext = viewModel;
+            BindingContext = new VenuesPageViewModel(Navigation);
             
             // Must run after BindingContext is set, because the subscription reads the view model
             // from it; called earlier, the handler would hold null.

@@ -18,9 +18,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         public AboutPage()
         {
             InitializeComponent();
-            var version = CommonServices.GetApplicationVersion();
             // VersionLabel exists only after InitializeComponent, so this line must stay after it.
-            VersionLabel.Text = version;
+            VersionLabel.Text = CommonServices.GetApplicationVersion();
          }
 
         private async void OnTermsAndConditionsClicked(object sender, EventArgs e)

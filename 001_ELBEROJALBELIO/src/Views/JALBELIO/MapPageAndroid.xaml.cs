@@ -21,8 +21,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         {
             InitializeComponent();
             messageServices = new MessageServices();
-            var vm = new MapPageViewModel(Navigation);
-            BindingContext = vm;
+            BindingContext = new MapPageViewModel(Navigation);
 
             ShowVenue(venueDetail);
             // Must run after BindingContext is set, because the subscription reads the view model

@@ -18,8 +18,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
         {
             InitializeComponent();
             messageServices = new MessageServices();
-            var vm = new MapPageViewModel(Navigation);
-            BindingContext = vm;
+            BindingContext = new MapPageViewModel(Navigation);
 
             ShowVenue(venueDetail);
             // Runs after BindingContext is set, since the handler reads the view model from it.

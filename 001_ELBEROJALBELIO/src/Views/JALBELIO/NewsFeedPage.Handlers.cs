@@ -57,7 +57,6 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                         // Skip
                         break;
                 }
-                pageCode = null;
             }
 
             // The selected tab index is only reset on iOS.

@@ -111,7 +111,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 // icons
                 var likeImage = new Image
                 {
-                    Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("InstagramLike.png"),
+                    Source = "InstagramLike.png",
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     Margin = new Thickness(10, 0, 0, 0)
@@ -124,7 +124,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
 
                 var commentImage = new Image
                 {
-                    Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("InstagramComment.png"),
+                    Source = "InstagramComment.png",
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     Margin = new Thickness(10, 0, 0, 0)
@@ -135,7 +135,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
 
                 var shareImage = new Image
                 {
-                    Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("InstagramShare.png"),
+                    Source = "InstagramShare.png",
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     Margin = new Thickness(10, 0, 0, 0)
@@ -346,21 +346,21 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                 {
                     Children = {
                         new Image {
-                            Source   = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("TwitterComment.png"),
+                            Source   = "TwitterComment.png",
                             HorizontalOptions = LayoutOptions.StartAndExpand,
                             VerticalOptions   = LayoutOptions.CenterAndExpand
                         },
                         new Image {
-                            Source   = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("TwitterRetweet.png"),
+                            Source   = "TwitterRetweet.png",
                             HorizontalOptions = LayoutOptions.StartAndExpand,
                             VerticalOptions   = LayoutOptions.CenterAndExpand
                         },
                         new Image {
-                            Source   = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("TwitterLike.png"),
+                            Source   = "TwitterLike.png",
                             HorizontalOptions = LayoutOptions.StartAndExpand,
                             VerticalOptions   = LayoutOptions.CenterAndExpand
                         },new Image {
-                            Source   = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("TwitterSend.png"),
+                            Source   = "TwitterSend.png",
                             HorizontalOptions = LayoutOptions.StartAndExpand,
                             VerticalOptions   = LayoutOptions.CenterAndExpand
                         }

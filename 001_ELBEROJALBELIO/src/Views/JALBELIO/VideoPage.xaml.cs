@@ -63,8 +63,6 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
             // details.
             if (Device.RuntimePlatform == Device.Android)
             {
-                double pageHeight = Application.Current.MainPage.Height;
-
                 DetailsStackLayout.IsVisible = isLandscape ? false : true;
                 isLandscapeMode = isLandscape;
                 NavigationPage.SetHasNavigationBar(this, !isLandscape);
