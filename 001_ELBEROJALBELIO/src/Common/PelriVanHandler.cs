@@ -8,8 +8,8 @@ using ELBERO.JALBELIO.Services;
 namespace ELBERO.JALBELIO.Common
 {
 	/// <summary>
-	/// Supplies device and app details to error reports. Every value comes from DeviceInfoService,
-	/// so first use here triggers its dependency lookups.
+	/// Supplies device and app details to error reports. The device values come from
+	/// DeviceInfoService, so first use here triggers its dependency lookups.
 	/// </summary>
 	public class PelriVanHandler : BasePelriVanHandler<PelriVanHandler>
 	{

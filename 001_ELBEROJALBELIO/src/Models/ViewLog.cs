@@ -22,8 +22,7 @@ namespace ELBERO.JALBELIO.Models
         public Guid EntityId { get; set; }
 
         /// <summary>
-        /// DateTime goes out with whatever Kind it holds, so local and UTC values are not told
-        /// apart.
+        /// DateTime goes out with whatever Kind it holds.
         /// </summary>
         [JsonProperty("edt")]
         public DateTime CreatedOn { get; set; }

@@ -249,7 +249,7 @@ namespace ELBERO.JALBELIO.Repository
         }
 
         /// <summary>
-        /// Deserialized json la
+        /// Deserializes the JSON reply.
         /// </summary>
         /// <returns>The object.</returns>
         /// <param name="data">Data.</param>

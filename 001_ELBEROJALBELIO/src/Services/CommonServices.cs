@@ -81,8 +81,8 @@ namespace ELBERO.JALBELIO.Services
             var exceptionMessage = exception?.InnerException?.Message;
 
             // Connectivity failures are dropped because they depend on the device's network and
-            // would flood the log. The first null check also guards the second Contains, since &&
-            // binds tighter than ||.
+            // would flood the log. Since && binds tighter than ||, each Contains has its own null
+            // check.
             if (!string.IsNullOrEmpty(exceptionMessage) && exceptionMessage.Contains("Connection timed out") || (exceptionMessage != null && exceptionMessage.Contains("Network is unreachable")))
             {
                 return;

@@ -10,8 +10,9 @@ using ELBERO.JALBELIO.Helpers;
 namespace ELBERO.JALBELIO.Services
 {
     /// <summary>
-    /// All subscriptions and sends use this instance as sender and subscriber, so a message only
-    /// reaches handlers registered through the same MessageServices object that sends it.
+    /// All subscriptions and sends use this instance as sender and subscriber, with no source
+    /// filter, so a message sent through any MessageServices object reaches the handlers of every
+    /// one; an unsubscribe removes only this object's handlers.
     /// </summary>
     public class MessageServices
     {

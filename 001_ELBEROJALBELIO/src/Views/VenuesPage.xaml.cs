@@ -64,7 +64,7 @@ namespace ELBERO.JALBELIO.Views
             if (venues != null && venues.Any())
             {
                 // Two or more venues open the list; exactly one skips it and opens its detail page
-                // with a return button.
+                // as its root, where back asks to exit.
                 if (venues.Count > 1)
                 {
                     //Show venue list

@@ -18,8 +18,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
 		{
 			// Get the Social Posts
 			viewModel = (this.BindingContext as NewSocialVM);
-			// The view model is read from BindingContext on every appearance, so
-			// GetAdditionalSocialPostsAsync relies on OnAppearing having run first.
+			// The view model is read from BindingContext here, so
+			// GetAdditionalSocialPostsAsync relies on this handler having run first.
 			await viewModel.RefreshPageContentAsync(async () =>
 			 {
 				 await viewModel.GetSocialPostsAsync(viewModel.PageIndex);

@@ -49,8 +49,7 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                     VerticalOptions = LayoutOptions.Start,
                     Aspect = Xamarin.Forms.Aspect.Fill
                 };
-                // Like every item path in both cards, the avatar is read through the item's
-                // SocialPostItem.
+                // The avatar is read through the item's SocialPostItem.
                 avatarImage.SetBinding(CachedImage.SourceProperty, new Binding("SocialPostItem.SocialPosterAvatarUrl"));
                 // The width stays at 30 in every orientation while the height changes. With
                 // Aspect.Fill, the 25 used on a landscape phone stretches the image, for example
@@ -367,8 +366,8 @@ namespace ELBERO.JALBELIO.Views.JALBELIO
                     },
                     Orientation = StackOrientation.Horizontal
                 };
-                // The action icons go in the last row and span columns 1 to 3, so they stay clear
-                // of the avatar column.
+                // The action icons go in row 3 and span columns 1 to 3, so they stay clear of the
+                // avatar column.
                 Grid.SetRow(actionsLayout, 3);
                 Grid.SetColumn(actionsLayout, 1);
                 Grid.SetColumnSpan(actionsLayout, 3);
