@@ -129,20 +129,20 @@ namespace ELBERO.JALBELIO.ViewModels
 			IsAuthorVisible = ArticleItemDetail.Author != null;
 
 			// ArticleItemV2Text is dereferenced without a check, so a reply without it fails here.
-			var ar = ArticleItemDetail.ArticleItemV2Text;
+			var articleText = ArticleItemDetail.ArticleItemV2Text;
             // The label falls back to the URL when the link text is null or empty, e.g. no text
             // and a URL gives the URL as label.
-            ArticleLink1TextOrUrl = !string.IsNullOrEmpty(ar.Link1Text) ? ar.Link1Text : ar.Link1Url;
-            ArticleLink2TextOrUrl = !string.IsNullOrEmpty(ar.Link2Text) ? ar.Link2Text : ar.Link2Url;
-            ArticleLink3TextOrUrl = !string.IsNullOrEmpty(ar.Link3Text) ? ar.Link3Text : ar.Link3Url;
+            ArticleLink1TextOrUrl = !string.IsNullOrEmpty(articleText.Link1Text) ? articleText.Link1Text : articleText.Link1Url;
+            ArticleLink2TextOrUrl = !string.IsNullOrEmpty(articleText.Link2Text) ? articleText.Link2Text : articleText.Link2Url;
+            ArticleLink3TextOrUrl = !string.IsNullOrEmpty(articleText.Link3Text) ? articleText.Link3Text : articleText.Link3Url;
 
-            ArticleLink1Url = ar.Link1Url;
-            ArticleLink2Url = ar.Link2Url;
-            ArticleLink3Url = ar.Link3Url;
+            ArticleLink1Url = articleText.Link1Url;
+            ArticleLink2Url = articleText.Link2Url;
+            ArticleLink3Url = articleText.Link3Url;
 			// Link visibility follows the URL alone, so text without a URL stays hidden.
-			IsArticleLink1Visible = ar.Link1Url != null;
-			IsArticleLink2Visible = ar.Link2Url != null;
-			IsArticleLink3Visible = ar.Link3Url != null;
+			IsArticleLink1Visible = articleText.Link1Url != null;
+			IsArticleLink2Visible = articleText.Link2Url != null;
+			IsArticleLink3Visible = articleText.Link3Url != null;
 		}
 		#endregion
 	}

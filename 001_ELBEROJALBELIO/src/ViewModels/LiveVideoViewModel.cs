@@ -81,7 +81,7 @@ namespace ELBERO.JALBELIO.ViewModels
 
             // Galleries with one video or fewer are dropped; galleries sharing a name merge into
             // one group, ordered by name descending, so "B" comes before "A".
-            var videGalleryData = videosData.VideoGalleries
+            var videoGalleryGroups = videosData.VideoGalleries
                                              .Where(v => v.Videos.Count > 1)
                                              .GroupBy(v => v.Name)
                                              .OrderByDescending(vg => vg.Key)
@@ -89,7 +89,7 @@ namespace ELBERO.JALBELIO.ViewModels
 
             // ReplaceRange swaps the whole grouped list at once, so a refresh does not add
             // duplicate groups.
-            VideoGalleriesGrouped.ReplaceRange(videGalleryData);
+            VideoGalleriesGrouped.ReplaceRange(videoGalleryGroups);
         }
 
         /// <summary>

@@ -44,17 +44,17 @@ namespace ELBERO.JALBELIO.ViewModels{
 			if(scheduleItems.Count == 0){
 				IsVisible = true;
 			}
-			List<IndexViewModel> IndexData = jalbelioServices.GetIndexesDetails(scheduleItems, null);
+			List<IndexViewModel> indexDetails = jalbelioServices.GetIndexesDetails(scheduleItems, null);
             // Ordered by date before grouping so the day headers come out in calendar order; the
             // key reads like "Monday, September 08".
-            var tempGroup = IndexData.OrderBy(i => i.ScheduleItemLocal.TimeStart.Date).GroupBy(i => i.ScheduleItemLocal.TimeStart.Date.ToString("dddd, MMMM dd"));
-            var tempGroupNEW = tempGroup.Select(group => new Grouping<string, IndexViewModel>(group.Key, group));
+            var showsByDay = indexDetails.OrderBy(i => i.ScheduleItemLocal.TimeStart.Date).GroupBy(i => i.ScheduleItemLocal.TimeStart.Date.ToString("dddd, MMMM dd"));
+            var dayGroups = showsByDay.Select(group => new Grouping<string, IndexViewModel>(group.Key, group));
             // ReplaceRange swaps all groups at once, so calling Initialize again rebuilds rather
             // than appends.
-            GroupSchedule.ReplaceRange(tempGroupNEW);
+            GroupSchedule.ReplaceRange(dayGroups);
 			// Compares the event's local start date with the device's date; null when nothing falls
 			// on it.
-			TodayShow = IndexData.FirstOrDefault(x => x.ScheduleItemLocal.TimeStart.Date == DateTime.Today);
+			TodayShow = indexDetails.FirstOrDefault(x => x.ScheduleItemLocal.TimeStart.Date == DateTime.Today);
         }
 
     }

@@ -147,8 +147,8 @@ namespace ELBERO.JALBELIO.ViewModels
 			// An empty page sets HasMoreItems false; any non-empty page, even one shorter than
 			// ItemsPerPage, keeps it true.
 			HasMoreItems = entity.Any();
-            var tempSocialPostItems = entity.Select(e => new SocialPostItemViewModel() { SocialPostItem = e }).ToList();
-            SocialPosts.AddRange(tempSocialPostItems);
+            var socialPostItems = entity.Select(e => new SocialPostItemViewModel() { SocialPostItem = e }).ToList();
+            SocialPosts.AddRange(socialPostItems);
         }
 
 		#region NewsFeed functions
